@@ -1,0 +1,225 @@
+namespace DJ_Trash_Beater
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+
+    /// <summary>
+    /// 提供一個管理玩家紀錄的工具。
+    /// </summary>
+    internal class ScoreControl
+    {
+        private string FileName;
+
+        /// <summary>
+        /// 最後名次。
+        /// </summary>
+        public int LastRank;
+
+        /// <summary>
+        /// 紀錄清單。
+        /// </summary>
+        public List<Score> Scores = new List<Score>();
+
+        /// <summary>
+        /// 使用指定的檔案建構一個紀錄管理器。
+        /// </summary>
+        /// <param name="file">指定的檔案。</param>
+        public ScoreControl(string file)
+        {
+            this.FileName = file;
+            this.LoadScores();
+        }
+
+        /// <summary>
+        /// 載入紀錄。
+        /// </summary>
+        public void LoadScores()
+        {
+            if (File.Exists(this.FileName))
+            {
+                var sr = new StreamReader(this.FileName);
+                while (!sr.EndOfStream)
+                {
+                    string line = sr.ReadLine();
+                    string tempname = WELREVEL.Func.GetWord(line, 1, ";");
+                    string tempdatet = WELREVEL.Func.GetWord(line, 2, ";");
+                    var tempdate = DateTime.Now;
+                    if (!DateTime.TryParse(tempdatet, out tempdate))
+                    {
+                        tempdate = new DateTime();
+                    }
+
+                    var tempscore = 0;
+                    if (!int.TryParse(WELREVEL.Func.GetWord(line, 3, ";"), out tempscore))
+                    {
+                        tempscore = 0;
+                    }
+
+                    int tempgenre;
+                    if (!int.TryParse(WELREVEL.Func.GetWord(line, 4, ";"), out tempgenre))
+                    {
+                        tempgenre = 0;
+                    }
+
+                    byte tempmode;
+                    if (!byte.TryParse(WELREVEL.Func.GetWord(line, 5, ";"), out tempmode))
+                    {
+                        tempmode = 0;
+                    }
+
+                    int tempend;
+                    if (!int.TryParse(WELREVEL.Func.GetWord(line, 6, ";"), out tempend))
+                    {
+                        tempend = 0;
+                    }
+
+                    int tempcombo;
+                    if (!int.TryParse(WELREVEL.Func.GetWord(line, 7, ";"), out tempcombo))
+                    {
+                        tempcombo = 0;
+                    }
+
+                    var temptime = TimeSpan.Zero;
+                    if (!TimeSpan.TryParse(WELREVEL.Func.GetWord(line, 8, ";"), out temptime))
+                    {
+                        temptime = new TimeSpan();
+                    }
+
+                    int templength;
+                    if (!int.TryParse(WELREVEL.Func.GetWord(line, 9, ";"), out templength))
+                    {
+                        templength = 0;
+                    }
+
+                    var tempmusics = new string[templength];
+                    for (int i = 0; i < templength; i++)
+                    {
+                        tempmusics[i] = WELREVEL.Func.GetWord(line, 10 + i, ";");
+                    }
+
+                    this.AddScores(tempname, tempdate, tempscore, (Difficulty)tempgenre, tempmode, (End)tempend, tempcombo, temptime, ref tempmusics);
+                }
+
+                sr.Close();
+            }
+        }
+
+        /// <summary>
+        /// 儲存紀錄至紀錄檔。
+        /// </summary>
+        public void SaveScores()
+        {
+            var sw = new StreamWriter(this.FileName);
+            foreach (Score scr in this.Scores)
+            {
+                if (scr.Scores > 0)
+                {
+                    string date = scr.Name + ";" + scr.Date + ";" + scr.Scores + ";" + (int)scr.Difficulty + ";" + scr.GameMode + ";" + (int)scr.EndReason + ";" + scr.MaxCombo + ";" + scr.PlayTime + ";" + scr.SongCount;
+                    for (int i = 0; i < scr.SongCount; i++)
+                    {
+                        date += ";" + scr.Musics[i];
+                    }
+
+                    sw.WriteLine(date);
+                }
+            }
+
+            sw.Close();
+        }
+
+        /// <summary>
+        /// 新增一個紀錄。
+        /// </summary>
+        /// <param name="name">玩家名稱。</param>
+        /// <param name="scores">玩家分數。</param>
+        /// <param name="difficulty">遊戲難度。</param>
+        /// <param name="gameMode">遊戲模式。</param>
+        /// <param name="endReason">結束原因。</param>
+        /// <param name="maxCombo">最大 Combo。</param>
+        /// <param name="playTime">遊玩時間。</param>
+        /// <param name="songs">曲目清單。</param>
+        public void AddScores(string name,
+                              int scores,
+                              Difficulty difficulty,
+                              byte gameMode,
+                              End endReason,
+                              int maxCombo,
+                              TimeSpan playTime,
+                              ref string[] songs)
+        {
+            this.AddScores(name, DateTime.Now, scores, difficulty, gameMode, endReason, maxCombo, playTime, ref songs);
+        }
+
+        /// <summary>
+        /// 新增一個紀錄。
+        /// </summary>
+        /// <param name="name">玩家名稱。</param>
+        /// <param name="dateTime">遊玩時間。</param>
+        /// <param name="scores">玩家分數。</param>
+        /// <param name="difficulty">遊戲難度。</param>
+        /// <param name="gameMode">遊戲模式。</param>
+        /// <param name="endReason">結束原因。</param>
+        /// <param name="maxCombo">最大 Combo。</param>
+        /// <param name="playTime">遊玩時間。</param>
+        /// <param name="songs">曲目清單。</param>
+        public void AddScores(string name,
+                              DateTime dateTime,
+                              int scores,
+                              Difficulty difficulty,
+                              byte gameMode,
+                              End endReason,
+                              int maxCombo,
+                              TimeSpan playTime,
+                              ref string[] songs)
+        {
+            this.Rank(scores, difficulty, gameMode);
+            if (scores >= 0)
+            {
+                bool notInserted = false;
+                for (int i = this.Scores.Count - 1; i >= 0; i--)
+                {
+                    if (this.Scores[i].Scores >= scores)
+                    {
+                        this.Scores.Insert(i + 1, new Score(name, dateTime, scores, difficulty, gameMode, endReason, maxCombo, playTime, ref songs));
+                        notInserted = true;
+                        break;
+                    }
+                }
+
+                if (!notInserted)
+                {
+                    this.Scores.Insert(0, new Score(name, dateTime, scores, difficulty, gameMode, endReason, maxCombo, playTime, ref songs));
+                }
+            }
+        }
+
+        /// <summary>
+        /// 依照指定的玩家分數、遊戲難度與遊戲模式取得該分數所對應的名次。
+        /// </summary>
+        /// <param name="scores">玩家分數。</param>
+        /// <param name="difficulty">遊戲難度。</param>
+        /// <param name="gameMode">遊戲模式。</param>
+        /// <returns>玩家名次。</returns>
+        public int Rank(int scores, Difficulty difficulty, byte gameMode)
+        {
+            int rank = 0;
+            foreach (Score scr in this.Scores)
+            {
+                if (scr.Difficulty == difficulty && scr.GameMode == gameMode)
+                {
+                    if (scr.Scores < scores)
+                    {
+                        this.LastRank = rank + 1;
+                        return this.LastRank;
+                    }
+
+                    rank++;
+                }
+            }
+
+            this.LastRank = rank + 1;
+            return this.LastRank;
+        }
+    }
+}

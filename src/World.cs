@@ -1,0 +1,1272 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using WELREVEL;
+using WELREVEL.Graphics;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Input;
+using WELREVEL.Input;
+
+namespace DJ_Trash_Beater
+{
+	class Player
+	{
+		#region Оружие
+
+		#region Определения
+
+		private const float Scale = 0.6f;
+
+		/// <summary>
+		/// Центр цели
+		/// </summary>
+		private const float TargetCenterX = -15.000001F;
+		private const float TargetCenterY = 51.000004F;
+
+		private const float fFriction = 0.8F;
+		private const float fWeight = 2;
+		/// <summary>
+		/// Длинна пути, ограничивающего вдрайвера
+		/// </summary>
+		public const int iXLimit = 380;
+		private const int iWidth = 150;
+		private const int iLegs = 45;
+		private const float DefaulSpeed = 60;
+		private const int DefaultSanity = 5;
+		private const float ComboTime = 3;
+
+		public int TheHandMaxEnergy = 10;
+		/// <summary>
+		/// Максимальный уровень захвата
+		/// </summary>
+		public const int TheHandTrashLevel = 300;
+
+		/// <summary>
+		/// Время на использование перчатки
+		/// </summary>
+		public const float TheHandTime = 2F;
+
+		/// <summary>
+		/// Вязкость мусора
+		/// </summary>
+		public const float DefaultTrashFriction = 0.25F;
+
+		/// <summary>
+		/// Количество раундов без случаев тошноты
+		/// </summary>
+		public const int FullSanity = 2;
+
+		#region Направление
+
+		private const float TargetAngleUpLimit = 1.4707963F;
+		private const float TargetAngleDownLimit = -0.77079636F;
+
+		/// <summary>
+		/// Координаты сенсорных сфер
+		/// </summary>
+		private Vector2 v2TargetCenterPosition = new Vector2(TargetCenterX, TargetCenterY);
+		#endregion
+		#region Координаты
+
+		#region Игрок
+
+		/// <summary>
+		/// Rotation point of player body
+		/// </summary>
+		private const float ControlHandX = TargetCenterX;
+		private const float ControlHandY = TargetCenterY;
+
+		private const float MainX = 0, MainY = 0;
+		private const float BigWheelX = 0, BigWheelY = 0;
+		private const float SmallWheelX = -63.000004F, SmallWheelY = -21;
+		private const float StrutX = 3, StrutY = 21;
+		private const float HitHandX = TargetCenterX, HitHandY = TargetCenterY;
+		#endregion
+		#endregion
+		/// <summary>
+		/// Скорость на перезарядку перчатки
+		/// </summary>
+		public float TheHandEnergy = 0;
+
+		public bool TheHandActivation = false;
+
+		public float Speed = DefaulSpeed;
+
+		/// <summary>
+		/// Позиция игрока
+		/// </summary>
+		public Vector2 Position = new Vector2(0, -280);
+		/// <summary>
+		/// Скорость перемещения
+		/// </summary>
+		public Vector2 Velocity = Vector2.Zero;
+
+		private bool bInAir = true;
+
+		/// <summary>
+		/// Дистанция на которой находится цель
+		/// </summary>
+		public float TargetDistance = 200;
+
+		/// <summary>
+		/// Очки сумасшествия
+		/// </summary>
+		public int Sanity = DefaultSanity;
+
+		/// <summary>
+		/// Максимальный уровень сумасшествия
+		/// </summary>
+		public int MaxSanity = DefaultSanity;
+
+		/// <summary>
+		/// Энергия оружия
+		/// </summary>
+		public float Energy = 100;
+
+		public bool UpdatePlow = false, UpdateHelmet = false, UpdateSolar = false;
+
+		private Texture2D Plow, Helmet, Solar;
+		#region Угол курсора
+		/// <summary>
+		/// Угол курсора относительно игрока
+		/// </summary>
+		public float Angle;
+		#endregion
+		/// <summary>
+		/// Взятое оружие
+		/// </summary>
+		public List<Weapon> Weapons = new List<Weapon>();
+		/// <summary>
+		/// Оружие в руках
+		/// </summary>
+		public Weapon Weapon = DJ_Trash_Beater.Weapon.Bat;
+		#endregion
+		#region Графика
+
+		private SoundEffect ToBatChangeSound, ToGlovesChangeSound;
+
+		private Image
+			iMain,
+
+			iBigWheel;
+		private float BigWheelRotation = 0;
+
+		private Image iSmallWheel;
+		private float SmallWheelRotation = 0;
+
+		private Image iStrut,
+			iHitHand;
+		private float HitHandRotation = 0;
+
+		private Image iControlHand;
+		private float ControlHandRotation = 0;
+		#endregion
+
+		/// <summary>
+		/// 0 => Following cursor
+		/// 1 => Prog keyboards
+		/// 2 => Analog keyboards
+		/// </summary>
+		public byte ControlType = 0;
+
+		/// <summary>
+		/// Угол цели (для клавиатуры)
+		/// </summary>
+		public float TargetAngle = 0;
+
+		/// <summary>
+		/// Цель
+		/// </summary>
+		public Vector2 Target;
+
+		public ParticleEmitter BangEmitter;
+		public ParticleEmitter BangEmitter2;
+		public ParticleEmitter SmokeParticleE;
+
+		public Vector2 OldPosition;
+
+		public int Scores = 0;
+		public int LastScores = 0;
+		public int Money = 0;
+		public int SanityCounter = 0;
+		private int MoneyCounter = 0;
+
+		public bool InfiniteEnergy = false;
+		public bool InfiniteSanity = false;
+
+		public bool InfiniteGlovesPower = false;
+
+		public bool IgnoreTrashes = false;
+
+		public bool AllowJump = false;
+
+		private bool bHit = false;
+		public bool Hitted = false;
+		private float fHitting = 0;
+
+		public bool HitSecondary = false;
+
+		private float ComboTimer;
+		public int Combo = 0, MaxCombo = 0;
+
+		public Trash Trash;
+
+		public Texture2D BatWeaponIcon, GlovesWeaponIcon;
+
+		private bool bButton1Down = false;
+		private bool bButton2Down = false;
+		private bool bDisableDown = false;
+		public bool B1Hit = false;
+
+		#region Оружие
+		/// <summary>
+		/// Перезарядка мусора после взаимодействия с тарелкой
+		/// </summary>
+		public static float TrashFriction = DefaultTrashFriction;
+
+		/// <summary>
+		/// Сектор поражения для Бейсбольной биты
+		/// </summary>
+		public float Sector
+		{
+			get
+			{
+				switch (Weapon)
+				{
+					case DJ_Trash_Beater.Weapon.Bat: return 0.2F;
+
+					case DJ_Trash_Beater.Weapon.Blower: return 0.2F;
+
+					case DJ_Trash_Beater.Weapon.GravityGun: return 0.2F;
+
+					case DJ_Trash_Beater.Weapon.GrooveOMG: return (float)Math.PI * 2;
+
+					case DJ_Trash_Beater.Weapon.TheHand: return 0.2F;
+
+					default: return 0;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Минимальная дистанция ударов
+		/// </summary>
+		public int MinRange
+		{
+			get
+			{
+				switch (Weapon)
+				{
+					case DJ_Trash_Beater.Weapon.Bat: return 70;
+
+					case DJ_Trash_Beater.Weapon.Blower: return 130;
+
+					case DJ_Trash_Beater.Weapon.GravityGun: return 140;
+
+					case DJ_Trash_Beater.Weapon.GrooveOMG: return 0;
+
+					case DJ_Trash_Beater.Weapon.TheHand: return 60;
+
+					default: return 0;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Максимальная дистанция ударов
+		/// </summary>
+		public int MaxRange
+		{
+			get
+			{
+				switch (Weapon)
+				{
+					case DJ_Trash_Beater.Weapon.Bat: return 70 + 70;
+
+					case DJ_Trash_Beater.Weapon.Blower: return 400;
+
+					case DJ_Trash_Beater.Weapon.GravityGun: return 400;
+
+					case DJ_Trash_Beater.Weapon.GrooveOMG: return 0;
+
+					case DJ_Trash_Beater.Weapon.TheHand: return 20 + 60;
+
+					default: return 0;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Сила удара (скорость отлетания)
+		/// </summary>
+		public float HitPower
+		{
+			get
+			{
+				switch (Weapon)
+				{
+					case DJ_Trash_Beater.Weapon.Bat: return 500;
+
+					case DJ_Trash_Beater.Weapon.Blower: return 0;
+
+					case DJ_Trash_Beater.Weapon.GravityGun: return 700;
+
+					case DJ_Trash_Beater.Weapon.GrooveOMG: return 0;
+
+					case DJ_Trash_Beater.Weapon.TheHand: return 500;
+
+					default: return 0;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Сила тяги к цели
+		/// </summary>
+		public int ThrustPower
+		{
+			get
+			{
+				switch (Weapon)
+				{
+					case DJ_Trash_Beater.Weapon.Bat: return 0;
+
+					case DJ_Trash_Beater.Weapon.Blower: return 3000;
+
+					case DJ_Trash_Beater.Weapon.GravityGun: return -3000;
+
+					case DJ_Trash_Beater.Weapon.GrooveOMG: return -3000;
+
+					case DJ_Trash_Beater.Weapon.TheHand: return 0;
+
+					default: return 0;
+				}
+			}
+		}
+
+		#region Геометрия
+		/// <summary>
+		/// Угол сектора, в котором находится курсор, или 0, если такового нет
+		/// </summary>
+		public TrashType AngleSection
+		{
+			get
+			{
+				for (int i = 1; i <= 16; i *= 2)
+				{
+					if (Func.InSector(Angle, SectionAngle((TrashType)i), SectionRange((TrashType)i)))
+					{
+						return (TrashType)i;
+					}
+				}
+				return TrashType.None;
+			}
+		}
+		#endregion
+
+		public bool CanChangeWeapon { get { return !TheHandActivated; } }
+		#endregion
+		/// <summary>
+		/// Мораль упала ниже нуля
+		/// </summary>
+		public bool NoMorale
+		{
+			get { return Sanity <= 0 && !InfiniteSanity; }
+		}
+
+		#region TargetCenter
+		/// <summary>
+		/// Центр начала линии прицела
+		/// </summary>
+		public Vector2 TargetCenter
+		{
+			get { return Position + new Vector2(v2TargetCenterPosition.X * Direction, v2TargetCenterPosition.Y); }
+		}
+		#endregion
+
+		#region TheHandActivated
+		public bool TheHandActivated
+		{
+			get { return TheHandActivation; }
+		}
+		#endregion
+
+		#region sDirection
+		/// <summary>
+		/// Направление игрока в текстовом формате
+		/// </summary>
+		public string sDirection
+		{
+			get
+			{
+				return Direction == 1 ? "Right" : "Left";
+			}
+			set
+			{
+				Direction = value == "Right" ? 1 : -1;
+			}
+		}
+		#endregion
+
+		/// <summary>
+		/// Направление игрока
+		/// <para>-1 - Left</para>
+		/// <para> 1 - Right</para>
+		/// </summary>
+		public int Direction = 1;
+
+		#region Анимации
+
+		public bool IsHitting
+		{
+			get
+			{
+				return bHit && !Hitted;
+			}
+		}
+		#endregion
+
+		public Player(SpriteFont font, ParticleControl particleControl, ParticleControl particleControl2, ParticleControl backParticleControl)
+		{
+			#region Графика
+
+			#region Костюмы
+			Plow = TM.Load("player/plow");
+			Helmet = TM.Load("player/helmet");
+			Solar = TM.Load("player/solar");
+			#endregion
+			// load ourself
+			iMain = new Image(TM.Load("Player/Main.png"));
+			iMain.Origin = new Vector2(113 + 1, 165 + 1);
+			// Wheels
+			iBigWheel = new Image("S", TM.Load("Player/BigWheel_2.png"), 1, 0);
+			iBigWheel.AddAnimation("N", TM.Load("Player/BigWheel.png"), 1, 0);
+			iBigWheel.Align = WELREVEL.Align.Center;
+
+			iSmallWheel = new Image(TM.Load("Player/SmallWheel.png"));
+			iSmallWheel.Align = WELREVEL.Align.Center;
+			// Strut
+			iStrut = new Image(TM.Load("Player/Strut.png"));
+			iStrut.Align = WELREVEL.Align.TopRight;
+			// HitHand
+			iHitHand = new Image("H", TM.Load("Player/HitHand.png"), 1, 0);
+			iHitHand.AddAnimation("G", "Player/HitHandGlove_", ".png", 1, 0, 3, 0.1F);
+			iHitHand.CurrentAnimationName = "H";
+			iHitHand.Origin = new Vector2(48 + 1, 160);
+			// ControlHand
+			iControlHand = new Image(TM.Load("Player/ControlHand.png"));
+			iControlHand.Origin = new Vector2(10 + 1, 10 + 1);
+
+			// player particles
+			BangEmitter = new ParticleEmitter(particleControl2);
+			BangEmitter2 = new ParticleEmitter(particleControl);
+			BangEmitter2.AddParticle(new Particle(new TextImage("x0", font, Vector2.Zero, Color.White), new Vector2(0, 20), 1.3F));
+			BangEmitter2.Particle.TextImage.UseShadow = true;
+			BangEmitter2.Particle.TextImage.ShadowDistance = new Vector2(2, -2);
+			SmokeParticleE = new ParticleEmitter(backParticleControl, new Image(TM.Load("World/smoke2.png"), 4, 0), 0.01F, new Vector2(0, 10), 8, 0, fFriction, 20);
+			SmokeParticleE.Particle.UseAlphaFade = true;
+			SmokeParticleE.Particle.StartAlphaFade = 4;
+			SmokeParticleE.Particle.AlphaFadeSpeed = 2;
+
+			BangEmitter.AddParticle(new Particle(new Image("Player/Effect/Effect1_", ".png", 1, 0, 5, 0.1F), Vector2.Zero, Vector2.Zero, 0.5F, Vector2.Zero));
+			BangEmitter.AddParticle(new Particle(new Image("Player/Effect/Effect2_", ".png", 1, 0, 5, 0.1F), Vector2.Zero, Vector2.Zero, 0.5F, Vector2.Zero));
+			#endregion
+			#region Оружие (доп.)
+
+			ToBatChangeSound = SoundManager.Load("Choose_bat");
+			ToGlovesChangeSound = SoundManager.Load("Choose_glove");
+
+			BatWeaponIcon = TM.Load("Player/bat_ico");
+			GlovesWeaponIcon = TM.Load("Player/gloves_ico");
+			#endregion
+
+			Reset();
+
+			#region Ввод
+
+			#region Управление
+			Inputs.AddEvent("TargetLeft", Keys.Left, State.Down);
+			Inputs.AddEvent("TargetLeft", Buttons.DPadLeft, State.Down);
+
+			Inputs.AddEvent("TargetRight", Keys.Right, State.Down);
+			Inputs.AddEvent("TargetRight", Buttons.DPadRight, State.Down);
+
+			Inputs.AddEvent("TargetDown", Keys.S, State.Down);
+			Inputs.AddEvent("TargetDown", Keys.Down, State.Down);
+			Inputs.AddEvent("TargetDown", Buttons.DPadDown, State.Down);
+
+			Inputs.AddEvent("TargetUp", Keys.W, State.Down);
+			Inputs.AddEvent("TargetUp", Keys.Up, State.Down);
+			Inputs.AddEvent("TargetUp", Buttons.DPadUp, State.Down);
+
+
+			Inputs.AddEvent("Section1", Keys.NumPad1, State.Down);
+			Inputs.AddEvent("Section2", Keys.NumPad7, State.Down);
+			Inputs.AddEvent("Section3", Keys.NumPad9, State.Down);
+			Inputs.AddEvent("Section4", Keys.NumPad3, State.Down);
+
+			Inputs.AddEvent("HitB1", MouseButton.Mouse1, State.Down);
+			Inputs.AddEvent("HitB1", Buttons.RightTrigger, State.Down);
+			Inputs.AddEvent("HitB1", Keys.Space, State.Down);
+
+			Inputs.AddEvent("HitB2", MouseButton.Mouse2, State.Down);
+			Inputs.AddEvent("HitB2", Buttons.LeftTrigger, State.Down);
+			Inputs.AddEvent("HitB2", Keys.LeftControl, State.Down);
+			Inputs.AddEvent("HitB2", Keys.LeftShift, State.Down);
+			Inputs.AddEvent("HitB2", Keys.RightControl, State.Down);
+			Inputs.AddEvent("HitB2", Keys.RightShift, State.Down);
+
+			Inputs.AddEvent("MoveLeft", Keys.A, State.Down);
+			Inputs.AddEvent("MoveRight", Keys.D, State.Down);
+
+			Inputs.AddEvent("W_TheHand", Buttons.RightShoulder, State.WasUp);
+			Inputs.AddEvent("W_Bat", Buttons.LeftShoulder, State.WasUp);
+
+			Inputs.AddEvent("W_TheHand", MouseButton.Scroll, State.Up);
+			Inputs.AddEvent("W_Bat", MouseButton.Scroll, State.Down);
+
+			Inputs.AddEvent("W_Bat", MouseButton.Mouse4, State.WasUp);
+			Inputs.AddEvent("W_TheHand", MouseButton.Mouse5, State.WasUp);
+
+			Inputs.AddEvent("W_Bat", Keys.D1, State.WasDown);
+			Inputs.AddEvent("W_TheHand", Keys.D2, State.WasDown);
+			#endregion
+			#endregion
+		}
+
+		#region Определения
+		#region Геометрия
+		/// <summary>
+		/// Возвращает угол нормального положения курсора для данного сектора
+		/// </summary>
+		/// <param name="trashType">Сектор: TrashType.Bio, TrashType.Glass, TrashType.Metal, TrashType.Problem, TrashType.Empty</param>
+		/// <returns></returns>
+		public float SectionAngle()
+		{
+			return SectionAngle(AngleSection);
+		}
+		public static float SectionAngle(TrashType trashType)
+		{
+			switch (trashType)
+			{
+				case TrashType.Bio: return 0.2F;
+				case TrashType.Problem: return 0.2F - (float)Math.PI / 3;
+				case TrashType.Glass: return -0.2F - (float)Math.PI * 2 / 3;
+				case TrashType.Metal: return -0.2F - (float)Math.PI;
+				case TrashType.Empty: return -(float)Math.PI / 2;
+				default: return 0;
+			}
+		}
+
+		/// <summary>
+		/// Возвращает радиус (по углу) сектора, в котором находится цель
+		/// </summary>
+		/// <param name="trashType">Сектор: TrashType.Bio, TrashType.Glass, TrashType.Metal, TrashType.Problem, TrashType.Empty</param>
+		/// <returns></returns>
+		public float SectionRange()
+		{
+			return SectionRange(AngleSection);
+		}
+		public static float SectionRange(TrashType trashType)
+		{
+			switch (trashType)
+			{
+				case TrashType.Bio:
+				case TrashType.Problem:
+				case TrashType.Metal:
+				case TrashType.Glass: return 1.05F;
+				case TrashType.Empty: return 0.4F;
+				default: return 0;
+			}
+		}
+		#endregion
+
+		#region Графика
+		public void ActivateSpeed()
+		{
+			iBigWheel.CurrentAnimationName = "S";
+		}
+		#endregion
+		#endregion
+
+		/// <summary>
+		/// Сброс
+		/// </summary>
+		public void Reset()
+		{
+			Position = new Vector2(0, -280);
+			Velocity = Vector2.Zero;
+			Scores = 0;
+			Money = 0;
+			SanityCounter = 0;
+			MoneyCounter = 0;
+			Energy = 100;
+			Trash = null;
+
+			Weapons.Clear();
+			Weapons.Add(DJ_Trash_Beater.Weapon.Bat);
+			Weapon = Weapons[0];
+
+			bHit = false;
+			Hitted = false;
+			fHitting = 0;
+			HitSecondary = false;
+
+			Speed = DefaulSpeed;
+			MaxSanity = DefaultSanity;
+			Sanity = MaxSanity;
+			MaxCombo = 0;
+			ResetCombo();
+			TrashFriction = DefaultTrashFriction;
+
+			InfiniteSanity = false;
+			InfiniteEnergy = false;
+			IgnoreTrashes = false;
+			InfiniteGlovesPower = false;
+			TheHandEnergy = 0;
+			TheHandActivation = false;
+
+			iHitHand.CurrentAnimationName = "H";
+			iBigWheel.CurrentAnimationName = "N";
+
+			UpdateHelmet = false;
+			UpdatePlow = false;
+			UpdateSolar = false;
+		}
+
+		#region Очки
+		public void AddCombo()
+		{
+			ComboTimer = ComboTime;
+			Combo++;
+			MaxCombo = (int)Math.Max(MaxCombo, Combo);
+		}
+
+		public void ResetCombo()
+		{
+			ComboTimer = 0;
+			Combo = 0;
+		}
+
+		public void AddScores(int scores)
+		{
+			Scores += scores;
+
+			MoneyCounter += (int)Math.Max(scores, 0);
+			int g;
+			MoneyCounter = Func.WrapValue(MoneyCounter, 0, 50 - 1, out g);
+			Money += g;
+			Scores -= scores;
+		}
+		#endregion
+		#endregion
+		public void ChangeWeapon(Weapon weapon)
+		{
+			if (CanChangeWeapon)
+			{
+				if (this.Weapon != weapon)
+				{
+					if (Weapons.Contains(weapon))
+					{
+						ReleaseTrash();
+						this.Weapon = weapon;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Сменить оружие
+		/// </summary>
+		/// <param name="by">-1 => назад, 1 => вперёд</param>
+		public void ChangeWeapon(int by)
+		{
+			if (CanChangeWeapon)
+			{
+				if (Weapons.Count > 1)
+				{
+					if (by != 0)
+					{
+						ReleaseTrash();
+						this.Weapon = (Weapon)Func.WrapValue((int)this.Weapon + by, 1, Weapons.Count);
+					}
+				}
+			}
+		}
+
+		public void ReleaseTrash()
+		{
+			if (Trash != null)
+			{
+				Trash.Velocity.X = 0;
+				Trash.Velocity.Y = 0;
+				Trash = null;
+			}
+		}
+
+		/// <summary>
+		/// Прыжок вверх
+		/// </summary>
+		/// <param name="power"></param>
+		public void Jump(float power)
+		{
+			if (!bInAir)
+				if (AllowJump)
+					Velocity.Y += power;
+		}
+
+		/// <summary>
+		/// Движение
+		/// </summary>
+		/// <param name="speed"></param>
+		public void Move(float speed)
+		{
+			Velocity.X += speed;
+			BigWheelRotation += (speed) / 1200;
+
+			#region TheHand
+			if (!TheHandActivated)
+				if (Weapon == DJ_Trash_Beater.Weapon.TheHand)
+				{
+					TheHandEnergy = Math.Min(TheHandEnergy + (Math.Abs(speed) / 10000), TheHandMaxEnergy);
+				}
+			#endregion
+			#region Пыль игрока
+			if (speed == 0)
+			{
+				SmokeParticleE.Active = false;
+				return;
+			}
+			SmokeParticleE.Active = true;
+			SmokeParticleE.Rotation = (float)(Math.PI / 2 + ((Math.PI / 4) * Math.Sign(speed)));
+			#endregion
+		}
+
+		/// <summary>
+		/// Вызывает взрыв
+		/// </summary>
+		/// <param name="position"></param>
+		public void MakeBang(Vector2 position)
+		{
+			BangEmitter.CreateParticle(position);
+			if (Combo > 1)
+			{
+				BangEmitter2.Particle.TextImage.Text = "x" + Combo;
+				BangEmitter2.CreateParticle(position);
+			}
+		}
+
+		/// <summary>
+		/// Удар
+		/// </summary>
+		/// <param name="B1Down">Кнопка основной атаки</param>
+		/// <param name="B2Down">Кнопка дополнительной атаки</param>
+		public void Hit(bool B1Down, bool B2Down)
+		{
+			HitSecondary = false;
+			B1Hit = false;
+
+			bool B2Hit = false;
+			bool B1Up = false;
+			bool B2Up = false;
+			if (B1Down)
+			{
+				if (!bButton1Down)
+				{
+					bButton1Down = true;
+					B1Hit = true;
+				}
+			}
+			else if (bButton1Down)
+			{
+				bButton1Down = false;
+				B1Up = true;
+			}
+
+			if (B2Down)
+			{
+				if (!bButton2Down)
+				{
+					bButton2Down = true;
+					B2Hit = true;
+				}
+			}
+			else if (bButton2Down)
+			{
+				bButton2Down = false;
+				B2Up = true;
+			}
+
+			#region Бросить мусор
+			if (Trash != null)
+			{
+				if (B2Hit)
+				{
+					fHitting = 0;
+					ReleaseTrash();
+					bDisableDown = true;
+					return;
+				}
+				else if (B1Hit) // click
+				{
+					// отпустить мусор
+					Trash.Velocity = WELREVEL.Func.Vector(-Angle, HitPower);
+					Trash = null;
+					bDisableDown = true;
+					return;
+				}
+				return;
+			}
+			else if (bDisableDown)
+			{
+				if (B1Up || B2Up)
+				{
+					bDisableDown = false;
+				}
+				return;
+			}
+			#endregion
+
+			#region Основная атака
+			if (B1Down)
+			{
+				switch (Weapon)
+				{
+					case DJ_Trash_Beater.Weapon.Bat: // бита
+						{
+							if (fHitting == 0)
+								if (Energy > 0)
+								{
+									if (!InfiniteEnergy)
+										Energy -= 5;
+									fHitting = 30;
+									Hitted = false;
+								}
+						}
+						break;
+
+					case DJ_Trash_Beater.Weapon.Blower: // фен
+						{
+							fHitting = 1;
+							Hitted = false;
+						}
+						break;
+
+					case DJ_Trash_Beater.Weapon.GravityGun: // гравитационная пушка
+						{
+							if (fHitting == 0)
+								fHitting = 5;
+							else
+							{
+								fHitting = 5;
+								Hitted = false;
+							}
+						}
+						break;
+
+					case DJ_Trash_Beater.Weapon.GrooveOMG:
+						{
+							fHitting = 1;
+							Hitted = false;
+						}
+						break;
+
+					case DJ_Trash_Beater.Weapon.TheHand:
+						{
+							if (fHitting == 0)
+							{
+								fHitting = 30;
+								Hitted = false;
+							}
+						}
+						break;
+
+					case DJ_Trash_Beater.Weapon.VacuumCleaner:
+						{
+							if (fHitting == 0)
+							{
+								fHitting = 30;
+								Hitted = false;
+							}
+						}
+						break;
+				}
+			}
+			#endregion
+
+			#region Дополнительная атака
+			else if (B2Down)
+			{
+				switch (Weapon)
+				{
+					case DJ_Trash_Beater.Weapon.GrooveOMG:
+						{
+							HitSecondary = true;
+						}
+						break;
+
+					case DJ_Trash_Beater.Weapon.TheHand:
+						{
+							// Активация супер-захвата
+							if (!TheHandActivation)
+								if (TheHandEnergy >= TheHandMaxEnergy)
+									TheHandActivation = true;
+						}
+						break;
+				}
+			}
+			#endregion
+		}
+
+		/// <summary>
+		/// Обновляет все ввод с любых устройств
+		/// </summary>
+		private void UpdateControls()
+		{
+			switch (ControlType)
+			{
+				case 0: // следует за курсором
+					{
+						Target = Inputs.PointerInWorld;
+					}
+					break;
+
+				case 1: // управление прога клавиатурой
+					{
+						#region Направление
+						// playerDirection
+						if (Inputs.OnEvent("TargetLeft") || GamePadControl.CurrentState.ThumbSticks.Right.X < -0.4F)
+						{
+							Direction = -1;
+						}
+						else if (Inputs.OnEvent("TargetRight") || GamePadControl.CurrentState.ThumbSticks.Right.X > 0.4F)
+						{
+							Direction = 1;
+						}
+
+						// playerTarget
+						TargetAngle = MathHelper.Clamp(TargetAngle + ((Inputs.OnEventInt("TargetUp") + (GamePadControl.CurrentState.ThumbSticks.Right.Y * 2) - Inputs.OnEventInt("TargetDown")) / 20), TargetAngleDownLimit, TargetAngleUpLimit);
+						Target.X = TargetCenter.X + (float)Math.Cos(TargetAngle + (Direction == -1 ? Math.PI : 0)) * TargetDistance;
+						Target.Y = TargetCenter.Y + (float)Math.Sin(TargetAngle) * TargetDistance;
+						#endregion
+					}
+					break;
+
+				case 2: // управление индикатора клавиатурой
+					{
+						float ThumbX = GamePadControl.CurrentState.ThumbSticks.Right.X, ThumbY = GamePadControl.CurrentState.ThumbSticks.Right.Y;
+						#region Направление
+						if (Inputs.OnEvent("TargetLeft") || ThumbX < 0)
+						{
+							Direction = -1;
+
+							#region Перемещение по исключительному пути
+							if (TargetAngle == SectionAngle(TrashType.Bio))
+							{
+								TargetAngle = SectionAngle(TrashType.Metal);
+							}
+							else if (TargetAngle == SectionAngle(TrashType.Problem))
+							{
+								TargetAngle = SectionAngle(TrashType.Glass);
+							}
+							#endregion
+						}
+						else if (Inputs.OnEvent("TargetRight") || ThumbX > 0)
+						{
+							Direction = 1;
+
+							#region Перемещение по исключительному пути
+							if (TargetAngle == SectionAngle(TrashType.Metal))
+							{
+								TargetAngle = SectionAngle(TrashType.Bio);
+							}
+							else if (TargetAngle == SectionAngle(TrashType.Glass))
+							{
+								TargetAngle = SectionAngle(TrashType.Problem);
+							}
+							#endregion
+						}
+
+						// playerTarget
+						if (Inputs.OnEvent("TargetDown") || ThumbY < 0)
+						{
+							if (Direction == 1)
+							{
+								TargetAngle = SectionAngle(TrashType.Bio);
+							}
+						}
+						else if (Inputs.OnEvent("TargetUp") || ThumbY > 0)
+						{
+							if (Direction == 1)
+							{
+								TargetAngle = SectionAngle(TrashType.Problem);
+							}
+						}
+						if (Inputs.OnEvent("TargetUp") || ThumbY > 0)
+						{
+							if (Direction == -1)
+							{
+								TargetAngle = SectionAngle(TrashType.Glass);
+							}
+						}
+						else if (Inputs.OnEvent("TargetDown") || ThumbY < 0)
+						{
+							if (Direction == -1)
+							{
+								TargetAngle = SectionAngle(TrashType.Metal);
+							}
+						}
+						#endregion
+						Target = TargetCenter + Func.Vector(-TargetAngle, TargetDistance);
+					}
+					break;
+			}
+			
+			Move((Inputs.OnEventInt("MoveRight") - Inputs.OnEventInt("MoveLeft") + GamePadControl.CurrentState.ThumbSticks.Left.X) * Speed);
+			Hit(Inputs.OnEvent("HitB1"), Inputs.OnEvent("HitB2"));
+
+			#region Оружие
+			if (Inputs.OnEvent("W_Bat"))
+			{
+				if (Weapon != DJ_Trash_Beater.Weapon.Bat)
+				{
+					ChangeWeapon(DJ_Trash_Beater.Weapon.Bat);
+					ToBatChangeSound.Play(SoundManager.Volume, 0, 0);
+				}
+			}
+			if (Inputs.OnEvent("W_TheHand"))
+			{
+				if (Weapon != DJ_Trash_Beater.Weapon.TheHand)
+				{
+					if (Weapons.Contains(DJ_Trash_Beater.Weapon.TheHand))
+					{
+						ChangeWeapon(DJ_Trash_Beater.Weapon.TheHand);
+						ToGlovesChangeSound.Play(SoundManager.Volume, 0, 0);
+					}
+				}
+			}
+			#endregion
+		}
+
+		public void Update(WELREVEL.World world)
+		{
+			UpdateControls();
+
+			Trash.HighlightNearestTrash = false;
+			if (Weapon == DJ_Trash_Beater.Weapon.TheHand)
+			{
+				iHitHand.CurrentAnimationName = "G";
+
+				if (TheHandActivation)
+				{
+					Trash.HighlightNearestTrash = true;
+					TheHandEnergy = Math.Max(0, TheHandEnergy - world.FrameTime * TheHandTime);
+					if (TheHandEnergy == 0)
+					{
+						TheHandActivation = false;
+					}
+				}
+				else
+				{
+					if (InfiniteGlovesPower)
+					{
+						TheHandEnergy = TheHandMaxEnergy;
+					}
+				}
+			}
+			else
+			{
+				iHitHand.CurrentAnimationName = "H";
+			}
+
+			if (InfiniteSanity)
+			{
+				Sanity = MaxSanity;
+			}
+			ComboTimer -= world.FrameTime;
+			if (ComboTimer <= 0)
+				ResetCombo();
+
+			#region Направление
+			if (Target.X < Position.X)
+				Direction = -1;
+			else
+				Direction = 1;
+			#endregion
+			#region Гравитация
+			if (bInAir) Velocity.Y += -1000 * world.FrameTime;
+			#endregion
+			#region Перемещение
+			OldPosition = Position;
+			Position.X = Math.Min(Math.Max(Position.X + Velocity.X * world.FrameTime, -iXLimit + iWidth / 2), iXLimit - iWidth / 2);
+			Position.Y += Velocity.Y * world.FrameTime;
+			if (Position.Y <= -280)
+			{
+				Position.Y = -280;
+				Velocity.Y = 0;
+				bInAir = false;
+			}
+			else
+			{
+				bInAir = true;
+			}
+			#endregion
+			#region Колёса
+			BigWheelRotation += Velocity.X / 1200;
+			SmallWheelRotation += (Position.X - OldPosition.X) / 12;
+			#endregion
+			#region Сопротивление воздуха
+			Velocity.X *= fFriction;
+			if (Math.Abs(Velocity.X) < 1)
+				Velocity.X = 0;
+			#endregion
+			#region Направление взгляда
+			Angle = (float)Func.Angle(TargetCenter, Target);
+			if (fHitting == 0)
+			{
+				HitHandRotation = Angle + Direction + (float)(Direction == -1 ? Math.PI : 0);
+			}
+			#endregion
+			#region Захваченный мусор
+			if (Trash != null)
+			{
+				Trash.Position = TargetCenter + Func.Vector(-Angle, MinRange);
+				if (Trash.Dead)
+				{
+					Trash = null;
+				}
+			}
+			#endregion
+			#region Атака
+			if (fHitting == 0)
+			{
+				bHit = false;
+				Hitted = false;
+
+				#region Обновление энергии оружия
+				Energy = Math.Min(Energy + world.FrameTime * 10, 100);
+				#endregion
+			}
+			else
+			{
+				#region Расчёт урона
+				if (Weapon == DJ_Trash_Beater.Weapon.Bat)
+				{
+					if (fHitting > 0 && !Hitted)
+					{
+						bHit = true;
+					}
+					else
+					{
+						bHit = false;
+					}
+				}
+				else
+				{
+					if (fHitting < 80 && !Hitted)
+					{
+						bHit = true;
+					}
+					else
+					{
+						bHit = false;
+					}
+				}
+				#endregion
+				#region Изгиб оружия после имульса
+				HitHandRotation += 0.4F * Direction;
+				#endregion
+				#region Обновление таймера фени
+				if (Weapon == DJ_Trash_Beater.Weapon.GravityGun)
+				{
+					if (fHitting <= 5)
+					{
+						fHitting = Math.Max(fHitting - 130 * world.FrameTime, 0);
+					}
+				}
+				else if (Weapon != DJ_Trash_Beater.Weapon.GravityGun)
+				{
+					fHitting = Math.Max(fHitting - 130 * world.FrameTime, 0);
+				}
+				#endregion
+			}
+			#endregion
+			#region Шлейф
+
+			#region Пыль
+			SmokeParticleE.Position = Position - new Vector2(0, 32);
+			#endregion
+			SmokeParticleE.Update(world);
+			#endregion
+			iHitHand.Update(world.FrameTime);
+		}
+
+		public void Draw(Camera sB)
+		{
+			#region Отрисовка
+			if (Direction == 1)
+			{
+				#region Анимация
+				iHitHand.Draw(sB, Position + new Vector2(TargetCenterX, TargetCenterY), Color.White, HitHandRotation, Scale);
+				iStrut.Draw(sB, Position + new Vector2(StrutX, StrutY), Color.White, 0, Scale);
+				iMain.Draw(sB, Position + new Vector2(MainX, MainY), Color.White, 0, Scale);
+
+				#region Костюмы
+				if (UpdatePlow)
+				{
+					sB.Draw(Plow, this.Position + new Vector2(60F, -10), WELREVEL.Align.Center, null, Color.White, 0F, Scale,
+						Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0F);
+				}
+				if (UpdateHelmet)
+				{
+					sB.Draw(Helmet, this.Position + new Vector2(-30F, 80F), WELREVEL.Align.Center, null, Color.White, 0F, Scale,
+						Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0F);
+				}
+				if (UpdateSolar)
+				{
+					sB.Draw(Solar, this.Position + new Vector2(-70F, 75F), WELREVEL.Align.Center, null, Color.White, 0F, Scale,
+						Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0F);
+				}
+				#endregion
+
+				iControlHand.Draw(sB, Position + new Vector2(TargetCenterX, TargetCenterY), Color.White, ControlHandRotation, Scale);
+				iBigWheel.Draw(sB, Position + new Vector2(BigWheelX, BigWheelY), Color.White, BigWheelRotation, Scale);
+				iSmallWheel.Draw(sB, Position + new Vector2(SmallWheelX, SmallWheelY), Color.White, SmallWheelRotation, Scale);
+				#endregion
+			}
+			else
+			{
+				#region Анимация
+				iHitHand.Draw(sB, Position + new Vector2(-TargetCenterX, TargetCenterY), Color.White, HitHandRotation, Scale, SpriteEffects.FlipHorizontally);
+				iStrut.Draw(sB, Position + new Vector2(-StrutX, StrutY), Color.White, 0, Scale, SpriteEffects.FlipHorizontally);
+				iMain.Draw(sB, Position + new Vector2(-MainX, MainY), Color.White, 0, Scale, SpriteEffects.FlipHorizontally);
+
+				#region Костюмы
+				if (UpdatePlow)
+				{
+					sB.Draw(Plow, this.Position + new Vector2(-60F, -10), WELREVEL.Align.Center, null, Color.White, 0F, Scale,
+						Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipHorizontally, 0F);
+				}
+				if (UpdateHelmet)
+				{
+					sB.Draw(Helmet, this.Position + new Vector2(30F, 80F), WELREVEL.Align.Center, null, Color.White, 0, Scale,
+						Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipHorizontally, 0);
+				}
+				if (UpdateSolar)
+				{
+					sB.Draw(Solar, this.Position + new Vector2(70F, 75F), WELREVEL.Align.Center, null, Color.White, 0F, Scale,
+						Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipHorizontally, 0f);
+				}
+				#endregion
+
+				iControlHand.Draw(sB, Position + new Vector2(-TargetCenterX, TargetCenterY), Color.White, ControlHandRotation, Scale, SpriteEffects.FlipHorizontally);
+				iBigWheel.Draw(sB, Position + new Vector2(-BigWheelX, BigWheelY), Color.White, BigWheelRotation, Scale, SpriteEffects.FlipHorizontally);
+				iSmallWheel.Draw(sB, Position + new Vector2(-SmallWheelX, SmallWheelY), Color.White, SmallWheelRotation, Scale, SpriteEffects.FlipHorizontally);
+				#endregion
+			}
+			#endregion
+		}
+	}
+}
