@@ -49,7 +49,6 @@ namespace DJ_Trash_Beater
 
         public MusicManager()
         {
-            MediaPlayer.IsVisualizationEnabled = true;
         }
 
         public static string[] GetShortMusicStrings(Music M)

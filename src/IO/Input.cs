@@ -94,6 +94,11 @@ namespace WELREVEL.Input
             AddEvent(name, key, state, PlayerIndex.One);
         }
 
+        public static void AddEvent(string name, Buttons key, State state)
+        {
+            AddEvent(name, key, state, PlayerIndex.One);
+        }
+
         public static void AddEvent(string name, Buttons key, State state, PlayerIndex playerIndex)
         {
             AddEvent(name, (object)key, state, playerIndex);

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using WELREVEL.Graphics;
-using WELREVEL.IO;
 
 namespace WELREVEL.Input {
     class MenuControl {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using WELREVEL.Graphics;
-using WELREVEL.IO;
 
 namespace WELREVEL.Input {
     class SelectButton : MenuButton {
@@ -104,6 +103,18 @@ namespace WELREVEL.Input {
         public Color SelectedColor;
         public int CheckWidth;
         private List<MenuCheckbox> Group = new List<MenuCheckbox>();
+        /// <summary>
+        /// MenuCheckbox
+        /// </summary>
+        /// <param name="caption">Caption</param>
+        /// <param name="font">SpriteFont</param>
+        /// <param name="x">Position x</param>
+        /// <param name="y">Position y</param>
+        /// <param name="backTexture">Background Texture</param>
+        /// <param name="selectTexture">Select Texture</param>
+        /// <param name="selectedTexture">Selected Texture</param>
+        public MenuCheckbox(string caption, SpriteFont font, int x, int y, Texture2D backTexture, Texture2D selectTexture, Texture2D selectedTexture)
+            : this(caption, font, x, y, backTexture, selectTexture, selectedTexture, Align.None) { }
         /// <summary>
         /// MenuCheckbox
         /// </summary>

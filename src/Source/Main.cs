@@ -527,7 +527,7 @@ namespace DJ_Trash_Beater
             mpPause.ImageGroup = new ImageGroup();
             
             mpPause.ImageGroup.Add(TM.Load("menu/paused"), new Vector2(Screen.Width / 2, Screen.Height / 2));
-            mpPause.ImageGroup[0].Align = Align.Center;
+            mpPause.ImageGroup.GetImage(0).Align = Align.Center;
             mpPause.ImageGroup.Add(TM.Load("menu/pause_back"), new Vector2(PAUSEBUTTONS_X + 718, 44));
 
             //** Ask tutorial at first start
@@ -1666,10 +1666,10 @@ namespace DJ_Trash_Beater
 
                     if (AutoThrowAlpha > 0)
                     {
-                        Func.Box(Screen, new Rectangle(Screen.Width - 210, 10, PAUSEBUTTONS_X, 50), 0, new Color(0, 0, 0, (byte)(AutoThrowAlpha * 255)), true);
-                        Func.Box(Screen, new Rectangle(Screen.Width - 209, 11, 198, 48), 0, new Color(255, 255, 255, (byte)(AutoThrowAlpha * 255)), true);
-                        Screen.DrawString(SmallFont, "Do you want enable auto", new Vector2(Screen.Width - PAUSEBUTTONS_X, 15F), new Color(0, 0, 0, (byte)(AutoThrowAlpha * 255)));
-                        Screen.DrawString(SmallFont, "throw?", new Vector2(Screen.Width - PAUSEBUTTONS_X, 30), new Color(0, 0, 0, (byte)(AutoThrowAlpha * 255)));
+                        Func.Box(Screen, new Rectangle(Screen.Width - 210, 10, PAUSEBUTTONS_X, 50), 0, new Color(0, 0, 0, (int)(byte)(AutoThrowAlpha * 255)), true);
+                        Func.Box(Screen, new Rectangle(Screen.Width - 209, 11, 198, 48), 0, new Color(255, 255, 255, (int)(byte)(AutoThrowAlpha * 255)), true);
+                        Screen.DrawString(SmallFont, "Do you want enable auto", new Vector2(Screen.Width - PAUSEBUTTONS_X, 15F), new Color(0, 0, 0, (int)(byte)(AutoThrowAlpha * 255)));
+                        Screen.DrawString(SmallFont, "throw?", new Vector2(Screen.Width - PAUSEBUTTONS_X, 30), new Color(0, 0, 0, (int)(byte)(AutoThrowAlpha * 255)));
                         if (!Inputs.ControlGamepad)
                         {
                             mpGame.Color = new Color(1, 1, 1, AutoThrowAlpha);

@@ -327,6 +327,10 @@ namespace WELREVEL.Graphics
         {
             Draw(screen, position, Color.White, 0, 1, SpriteEffects.None, 0);
         }
+        public void Draw(Screen screen, Vector2 position, float rotation)
+        {
+            Draw(screen, position, Color.White, rotation, 1, SpriteEffects.None, 0);
+        }
         public void Draw(Screen screen, Vector2 position, float rotation, float scale)
         {
             Draw(screen, position, Color.White, rotation, scale, SpriteEffects.None, 0);
@@ -334,6 +338,10 @@ namespace WELREVEL.Graphics
         public void Draw(Screen screen, Vector2 position, Color color, float rotation, float scale)
         {
             Draw(screen, position, color, rotation, scale, SpriteEffects.None, 0);
+        }
+        public void Draw(Screen screen, Vector2 position, Color color, float rotation, float scale, SpriteEffects effect)
+        {
+            Draw(screen, position, color, rotation, scale, effect, 0);
         }
 
         public void Draw(Screen screen, Vector2 position, Color color, float rotation, float scale, SpriteEffects effect, float depht)
