@@ -4,6 +4,7 @@
 // from 0 to 1 on a logarithmic scale from 20 Hz to 20 kHz, and Samples with 256 samples from -1 to 1.
 using System;
 using System.Collections.ObjectModel;
+using System.Diagnostics;
 using System.Numerics;
 using System.Reflection;
 using MathNet.Numerics.IntegralTransforms;
@@ -36,6 +37,12 @@ namespace Microsoft.Xna.Framework.Media
         // Song.FilePath, the song's .ogg, is internal in MonoGame.
         private static readonly PropertyInfo SongFilePath = typeof(Song).GetProperty("FilePath", BindingFlags.Instance | BindingFlags.NonPublic);
 
+        // MonoGame's PlayPosition moves a second at a time; between its steps a clock runs on.
+        private const double PositionStep = 1;
+        private static readonly Stopwatch sinceStep = new Stopwatch();
+        private static Song steppedSong;
+        private static TimeSpan steppedPosition;
+
         private static string decodedPath;
         private static float[] decoded;
         private static int sampleRate;
@@ -48,10 +55,20 @@ namespace Microsoft.Xna.Framework.Media
                 Array.Clear(data.SampleValues);
                 Song song = MediaPlayer.Queue.ActiveSong;
                 if (song == null || MediaPlayer.State != MediaState.Playing)
+                {
+                    sinceStep.Stop();
                     return;
+                }
+                if (song != steppedSong || MediaPlayer.PlayPosition != steppedPosition)
+                {
+                    steppedSong = song;
+                    steppedPosition = MediaPlayer.PlayPosition;
+                    sinceStep.Restart();
+                }
+                sinceStep.Start();
 
                 Decode((string)SongFilePath.GetValue(song));
-                int position = (int)(MediaPlayer.PlayPosition.TotalSeconds * sampleRate);
+                int position = (int)((steppedPosition.TotalSeconds + Math.Min(sinceStep.Elapsed.TotalSeconds, PositionStep)) * sampleRate);
                 for (int i = 0; i < VisualizationData.Size; i++)
                     data.SampleValues[i] = Math.Clamp(SampleAt(position + i), -1, 1);
 
