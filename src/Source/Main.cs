@@ -2438,6 +2438,7 @@ namespace DJ_Trash_Beater
         {
             cSettings_FullScreen.Value = SettingsC.GetSettingBool("fullscreen",false);
             if(cSettings_FullScreen.Value) Screen.FullScreen(graphics,true);
+            cSettings_AutoThrow.Value = SettingsC.GetSettingBool("autothrow", false);
             cSettings_AutoPause.Value = SettingsC.GetSettingBool("autopause", false);
             cSettings_KeepMouseOnScreen.Value = SettingsC.GetSettingBool("keepmouseonscreen", false);
             FirstStart = SettingsC.GetSettingBool("firststart",true);
@@ -2453,6 +2454,7 @@ namespace DJ_Trash_Beater
         private void SaveSettings()
         {
             SettingsC.SetSettingBool("fullscreen",cSettings_FullScreen.Value);
+            SettingsC.SetSettingBool("autothrow", cSettings_AutoThrow.Value);
             SettingsC.SetSettingBool("autopause", cSettings_AutoPause.Value);
             SettingsC.SetSettingBool("keepmouseonscreen", cSettings_KeepMouseOnScreen.Value);
             SettingsC.SetSettingBool("firststart",FirstStart);
