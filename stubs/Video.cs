@@ -1,10 +1,9 @@
 // Stand-in for XNA's Video and VideoPlayer, which MonoGame DesktopGL cannot play (new VideoPlayer() throws
 // and no reader loads Video content). No video is decoded: a Video is read from its .xnb (XNA's VideoReader
-// layout), and the player is Playing from Play until the video's Duration has passed, then Stopped; its
+// layout, by a reader that the player registers), and the player is Playing from Play until the video's Duration has passed, then Stopped; its
 // texture is a blank frame of the video's size.
 using System;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -23,6 +22,12 @@ namespace Microsoft.Xna.Framework.Media
     {
         private readonly Stopwatch clock = new Stopwatch();
         private Video video;
+
+        public VideoPlayer()
+        {
+            // MonoGame's Game clears the readers added to it when it is disposed.
+            ContentTypeReaderManager.AddTypeCreator("Microsoft.Xna.Framework.Content.VideoReader", () => new VideoReader());
+        }
 
         public MediaState State
         {
@@ -48,12 +53,6 @@ namespace Microsoft.Xna.Framework.Media
 
     internal sealed class VideoReader : ContentTypeReader<Video>
     {
-        [ModuleInitializer]
-        internal static void Register()
-        {
-            ContentTypeReaderManager.AddTypeCreator("Microsoft.Xna.Framework.Content.VideoReader", () => new VideoReader());
-        }
-
         protected override Video Read(ContentReader input, Video existingInstance)
         {
             input.ReadObject<string>(); // the video file, which is not played
