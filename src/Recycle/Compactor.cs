@@ -171,7 +171,7 @@ namespace DJ_Trash_Beater {
 
         public void Repair() {
             int removed = 0;
-            for (int i = 0; i < TrashCollection.TrashList.Count; i++) {
+            for (int i = 0; i - removed < TrashCollection.TrashList.Count; i++) {
                 Trash trash = TrashCollection.TrashList[i - removed];
 
                 if (WELREVEL.Func.PointInRectangle(trash.Position, 
@@ -196,7 +196,7 @@ namespace DJ_Trash_Beater {
             if (ParticleEmitter.Active) ParticleEmitter.Update(world);
 
             int removed = 0;
-            for (int i = 0; i < TrashCollection.TrashList.Count; i++) {
+            for (int i = 0; i - removed < TrashCollection.TrashList.Count; i++) {
                 Trash trash = TrashCollection.TrashList[i - removed];
 
                 if (trash.Position.X > Position.X + TrashCheckArea.X && trash.Position.X < Position.X + TrashCheckArea.X + TrashCheckArea.Width) {
