@@ -179,13 +179,21 @@ namespace DJ_Trash_Beater.Tests
         }
 
         /// <summary>
-        /// Goes from the main menu to a round that plays these songs, and waits for the count-down to end.
+        /// Goes from the main menu to the playlist page.
         /// </summary>
-        public void StartRound(params string[] songs)
+        public void OpenPlaylist()
         {
             Until(() => Menu == MAINMENU);
             Choose("mpMain", "Start");
             Until(() => Menu == MUSICMENU);
+        }
+
+        /// <summary>
+        /// Goes from the main menu to a round that plays these songs, and waits for the count-down to end.
+        /// </summary>
+        public void StartRound(params string[] songs)
+        {
+            OpenPlaylist();
             foreach (string song in songs)
                 AddSong(song);
             Choose("mpMusic", "Play");

@@ -67,9 +67,7 @@ namespace DJ_Trash_Beater.Tests
         {
             GameDriver.Play(game =>
             {
-                game.Until(() => game.Menu == GameDriver.MAINMENU);
-                game.Choose("mpMain", "Start");
-                game.Until(() => game.Menu == GameDriver.MUSICMENU);
+                game.OpenPlaylist();
                 game.AddSong("IceWander");
                 game.AddSong("Spacecakes");
                 MusicManager music = game.Get<MusicManager>("MM");
@@ -91,9 +89,7 @@ namespace DJ_Trash_Beater.Tests
         {
             GameDriver.Play(game =>
             {
-                game.Until(() => game.Menu == GameDriver.MAINMENU);
-                game.Choose("mpMain", "Start");
-                game.Until(() => game.Menu == GameDriver.MUSICMENU);
+                game.OpenPlaylist();
                 game.AddSong("Volleyjam");
                 game.Choose("mpMusic", "Play");
                 game.Until(() => game.Menu == GameDriver.MENUTOGAMEFADE);
@@ -281,9 +277,7 @@ namespace DJ_Trash_Beater.Tests
         {
             GameDriver.Play(game =>
             {
-                game.Until(() => game.Menu == GameDriver.MAINMENU);
-                game.Choose("mpMain", "Start");
-                game.Until(() => game.Menu == GameDriver.MUSICMENU);
+                game.OpenPlaylist();
                 game.Choose("mpMusic", "Survivor");
                 game.AddSong("Volleyjam");
                 game.Choose("mpMusic", "Play");
@@ -304,9 +298,7 @@ namespace DJ_Trash_Beater.Tests
         {
             GameDriver.Play(game =>
             {
-                game.Until(() => game.Menu == GameDriver.MAINMENU);
-                game.Choose("mpMain", "Start");
-                game.Until(() => game.Menu == GameDriver.MUSICMENU);
+                game.OpenPlaylist();
                 game.Choose("mpMusic", "FiveSong");
                 game.AddSong("Volleyjam");
                 game.Choose("mpMusic", "Play");

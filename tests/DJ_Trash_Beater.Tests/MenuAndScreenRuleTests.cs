@@ -20,9 +20,8 @@ namespace DJ_Trash_Beater.Tests
         {
             GameDriver.Play(game =>
             {
-                game.Until(() => game.Menu == GameDriver.MAINMENU);
-                game.Choose("mpMain", "Start");
-                game.Until(() => game.Menu == GameDriver.MUSICMENU && game.Get<MenuPage>("mpMusic").Fade == 1);
+                game.OpenPlaylist();
+                game.Until(() => game.Get<MenuPage>("mpMusic").Fade == 1);
                 game.Get<MenuPage>("mpMusic").SelectedIndex = 0;
                 Listbox library = game.Get<Listbox>("ltbMusic_Music");
                 void WithShift(Keys key)

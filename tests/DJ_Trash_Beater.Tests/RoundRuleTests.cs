@@ -260,9 +260,7 @@ namespace DJ_Trash_Beater.Tests
         {
             GameDriver.Play(game =>
             {
-                game.Until(() => game.Menu == GameDriver.MAINMENU);
-                game.Choose("mpMain", "Start");
-                game.Until(() => game.Menu == GameDriver.MUSICMENU);
+                game.OpenPlaylist();
                 game.Choose("mpMusic", "Medium");
                 game.AddSong("IceWander");
                 game.Choose("mpMusic", "Play");
