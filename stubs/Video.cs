@@ -1,7 +1,7 @@
 // Stand-in for XNA's Video and VideoPlayer, which MonoGame DesktopGL cannot play (new VideoPlayer() throws
 // and no reader loads Video content). No video is decoded: a Video is read from its .xnb (XNA's VideoReader
-// layout, by a reader that the player registers), and the player is Playing from Play until the video's Duration has passed, then Stopped; its
-// texture is a blank frame of the video's size.
+// layout) by a reader that the player registers, and the player is Playing from Play until the video's
+// Duration has passed, then Stopped; its texture is a blank frame of the video's size.
 using System;
 using System.Diagnostics;
 using Microsoft.Xna.Framework.Content;
