@@ -556,6 +556,7 @@ namespace DJ_Trash_Beater
             mbName_Keyboard = new MenuButton("", ButtonFont, 1040, 660, 100, 40, TM.Load("Gui/Keyboard_Back"), TM.G("Button_Select"));
             mbName_Next = new MenuButton("", ButtonFont, 1160, 660, 100, 40, TM.Load("Gui/Next_Back"), TM.G("Button_Select"));
             mpName.Add("Next", mbName_Next);
+            mpName.Add("Keyboard", mbName_Keyboard);
 
             //** Music
             sbMusic_Normal.TipText = "Normal mode";
