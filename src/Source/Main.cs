@@ -2447,6 +2447,7 @@ namespace DJ_Trash_Beater
             cSettings_Break.Value = SettingsC.GetSettingBool("break", true);
             
             cSettings_Mouse.SetGroupIntValue(SettingsC.GetSettingInt("control",0));
+            Player.ControlType = (byte)cSettings_Mouse.GetGroupIntValue();
 
             MM.Volume = vbSettings_Music.Value = SettingsC.GetSettingFloat("musicvolume", 1);
             SoundManager.Volume = vbSettings_Sound.Value = SettingsC.GetSettingFloat("soundvolume",1);

@@ -233,6 +233,7 @@ namespace DJ_Trash_Beater.Tests
                 Assert.True(game.Get<MenuCheckbox>("cSettings_AutoPause").Value);
                 Assert.True(game.Get<MenuCheckbox>("cSettings_AutoThrow").Value);
                 Assert.Equal(2, game.Get<MenuCheckbox>("cSettings_Mouse").GetGroupIntValue());
+                Assert.Equal(2, game.Get<Player>("Player").ControlType);
             }, settings: saved);
         }
 
