@@ -95,11 +95,6 @@ namespace DJ_Trash_Beater.Tests
             typeof(Main).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Game, value);
         }
 
-        public object Call(string method, params object[] arguments)
-        {
-            return typeof(Main).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Game, arguments);
-        }
-
         /// <summary>
         /// Runs frames of 1/60 s; as MonoGame does when drawing runs late, it draws one frame in DrawEvery.
         /// </summary>
