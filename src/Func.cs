@@ -161,7 +161,7 @@ namespace WELREVEL
         /// <param name="max">Up Border</param>
         public static float WrapValue(float value, float min, float max)
         {
-            int i = (int)((value - max) / (max - min + float.Epsilon) + 1);
+            int i = (int)Math.Floor((value - max) / (max - min + float.Epsilon) + 1);
             return value - i * (max - min + float.Epsilon);
         }
         /// <summary>
@@ -173,7 +173,7 @@ namespace WELREVEL
         /// <param name="loops">Out the loops</param>
         public static int WrapValue(int value, int min, int max, out int loops)
         {
-            loops = (int)(((float)(value - max) / (float)(max - min + 1)) + 1);
+            loops = (int)Math.Floor((float)(value - min) / (float)(max - min + 1));
             return value - loops * (max - min + 1);
         }
         /// <summary>
@@ -185,7 +185,7 @@ namespace WELREVEL
         /// <param name="loops">Out the loops</param>
         public static float WrapValue(float value, float min, float max, out int loops)
         {
-            loops = (int)(((value - max) / (max - min + float.Epsilon)) + 1);
+            loops = (int)Math.Floor(((value - max) / (max - min + float.Epsilon)) + 1);
             return value - loops * (max - min + float.Epsilon);
         }
 
@@ -236,7 +236,7 @@ namespace WELREVEL
         {
             if (value <= start) return min;
             if (value >= end) return max;
-            return Clamp((value - start) * ((max - min) / (end - start)), min, max);
+            return Clamp(min + (value - start) * ((max - min) / (end - start)), min, max);
         }
         /// <summary>
         /// Clamps the value into the region and stretches it.
@@ -253,8 +253,8 @@ namespace WELREVEL
             if (value <= start) return startMin;
             if (value >= end) return endMin;
             if (value == mid) return midMax;
-            if (value < mid) return Clamp((value - start) * ((midMax - startMin) / (mid - start)), startMin, midMax);
-            return midMax - Clamp((value - mid) * ((midMax - endMin) / (end - mid)), endMin, midMax);
+            if (value < mid) return Clamp(startMin + (value - start) * ((midMax - startMin) / (mid - start)), startMin, midMax);
+            return midMax - Clamp((value - mid) * ((midMax - endMin) / (end - mid)), 0, midMax - endMin);
         }
         #endregion Wrap & ClampValue
         #region On/Off
@@ -397,7 +397,7 @@ namespace WELREVEL
         /// <param name="rotation">Angle for the rotation</param>
         public static Vector2 RotateVector(Vector2 v, float rotation)
         {
-            return Func.Vector(Func.Angle(v) + rotation, v.Length());
+            return Func.Vector(-(Func.Angle(v) + rotation), v.Length());
         }
         /// <summary>
         /// Rotates and scals a position around the center of the coordinate-system

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using Microsoft.Xna.Framework;
+using WELREVEL;
 using WELREVEL.Graphics;
 using Xunit;
 
@@ -126,6 +128,27 @@ namespace DJ_Trash_Beater.Tests
             Assert.Equal(Genre.None, MusicManager.FilterGenre(Genre.Opera));
             Assert.Equal(Genre.Metal, MusicManager.FilterGenre("Death Metal"));
             Assert.Equal(Genre.None, MusicManager.FilterGenre("Polka"));
+        }
+
+        [Fact]
+        public void ValuesWrapAndStretchIntoTheirRangesAndVectorsKeepTheirSide()
+        {
+            int loops;
+            Assert.Equal(9, Func.WrapValue(-1, 0, 9, out loops));
+            Assert.Equal(-1, loops);
+            Assert.Equal(9, Func.WrapValue(9, 0, 9, out loops));
+            Assert.Equal(0, loops);
+            Assert.Equal(0.5f, Func.WrapValue(-0.5f, 0, 1), 3);
+            Assert.Equal(0.5f, Func.WrapValue(-0.5f, 0, 1, out loops), 3);
+            Assert.Equal(-1, loops);
+
+            Assert.Equal(15, Func.Clamp2(5, 10, 20, 0, 10), 3);
+            Assert.Equal(15, Func.Clamp2(5, 10, 20, 12, 0, 10, 20), 3);
+            Assert.Equal(19.2f, Func.Clamp2(11, 10, 20, 12, 0, 10, 20), 3);
+
+            Vector2 same = Func.RotateVector(new Vector2(3, 4), 0);
+            Assert.Equal(3, same.X, 3);
+            Assert.Equal(4, same.Y, 3);
         }
 
         [Fact]
