@@ -47,6 +47,31 @@ namespace DJ_Trash_Beater.Tests
         }
 
         [Fact]
+        public void AClickOnTheScrollbarsEdgeKeepsItsValueOnTheTrack()
+        {
+            GameDriver.Play(game =>
+            {
+                game.OpenPlaylist();
+                game.Until(() => game.Get<MenuPage>("mpMusic").Fade == 1);
+                VerticalScrollbar scrollbar = game.Get<Listbox>("ltbMusic_Music").Scrollbar;
+                scrollbar.BarLenght = 100;
+                void ClickAt(int y)
+                {
+                    MouseState down = new MouseState(scrollbar.ScreenX + 2, y, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+                    foreach (string state in new[] { "cState", "oState" })
+                        typeof(MouseControl).GetField(state, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, down);
+                    scrollbar.Update();
+                }
+
+                ClickAt(scrollbar.ScreenY + 2);
+                Assert.Equal(0, scrollbar.Value);
+                ClickAt(scrollbar.ScreenY + scrollbar.Height - 2);
+                Assert.Equal(1, scrollbar.Value);
+                Assert.Equal(5, scrollbar.IntValue(5));
+            });
+        }
+
+        [Fact]
         public void AListKeepsItsOrderAndSelectionAsItemsComeGoAndMove()
         {
             GameDriver.Play(game =>
@@ -170,6 +195,18 @@ namespace DJ_Trash_Beater.Tests
                 target.GetData(pixels);
                 return pixels;
             }
+        }
+
+        [Fact]
+        public void ANegativeFrameCountPlaysTheStripBackwardsInsideTheTexture()
+        {
+            GameDriver.Play(game =>
+            {
+                Texture2D strip = new Texture2D(game.Game.GraphicsDevice, 40, 10);
+                Image image = new Image(strip);
+                image.AddAnimation("Back", strip, -4, 1, 0, 0.1f);
+                Assert.Equal(new[] { 30, 20, 10, 0 }, image["Back"].FrameList.ConvertAll(frame => frame.Rectangle.X));
+            });
         }
 
         [Fact]

@@ -166,7 +166,8 @@ namespace WELREVEL.Graphics
 
             int w = texture.Width / Math.Abs(frames);
             int h = texture.Height / Math.Abs(rows);
-            Animation anim = new Animation(texture, frames, 1, (frames < 0 ? texture.Width - w : 0), row * h, w, h, frameTime, name, name);
+            Animation anim = new Animation(texture, frames, 1, 0, row * h, w, h, frameTime, name, name);
+            if (frames < 0) anim.Reverse();
 
             Animations.Add(name, anim);
             CurrentAnimationName = name;
@@ -207,7 +208,8 @@ namespace WELREVEL.Graphics
 
             int w = texture.Width / Math.Abs(frames);
             int h = Texture.Height;
-            Animation anim = new Animation(texture, frames, 1, (frames < 0 ? texture.Width - w : 0), 0, w, h, frametime, nextanimation, name);
+            Animation anim = new Animation(texture, frames, 1, 0, 0, w, h, frametime, nextanimation, name);
+            if (frames < 0) anim.Reverse();
 
             Animations.Add(name, anim);
             CurrentAnimationName = name;
@@ -224,7 +226,8 @@ namespace WELREVEL.Graphics
 
             int w = texture.Width / Math.Abs(frames);
             int h = texture.Height / Math.Abs(rows);
-            Animation anim = new Animation(texture, frames, 1, (frames < 0 ? texture.Width - w : 0), row * h, w, h, frametime, nextanimation, name);
+            Animation anim = new Animation(texture, frames, 1, 0, row * h, w, h, frametime, nextanimation, name);
+            if (frames < 0) anim.Reverse();
 
             Animations.Add(name, anim);
             CurrentAnimationName = name;
@@ -350,7 +353,7 @@ namespace WELREVEL.Graphics
                 Frame = Frames - 1;
 
             screen.Draw(Texture, position + OffsetPosition, CurrentRectangle, Func.MixColors(Color, color), rotation + OffsetRotation, FinalOrigin(effect), scale * OffsetScale,
-                Flip ^ CurrentAnimation.Flip ^ effect, 0);
+                Flip ^ CurrentAnimation.Flip ^ effect, depht);
         }
 
         public Image Clone()

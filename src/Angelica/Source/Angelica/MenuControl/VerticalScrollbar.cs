@@ -49,7 +49,7 @@ namespace WELREVEL.Input
             if (Visible && !Locked)
             {
                 if (Func.PointInRectangle(Inputs.Pointer, ScreenPositionSize) && Inputs.OnEvent("Pointer_Down"))
-                    Value = (Inputs.Pointer.Y - ScreenY - BarLenght / 2) / (float)(Height - BarLenght);
+                    Value = Func.Clamp((Inputs.Pointer.Y - ScreenY - BarLenght / 2) / (float)(Height - BarLenght), 0f, 1f);
             }
         }
 
