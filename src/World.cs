@@ -1022,6 +1022,15 @@ namespace DJ_Trash_Beater
 						Target = TargetCenter + Func.Vector(-TargetAngle, TargetDistance);
 					}
 					break;
+
+				case 3: // управление индикатора нумпадом
+					{
+						if (Inputs.OnEvent("Section1")) { Direction = -1; TargetAngle = SectionAngle(TrashType.Metal); }
+						else if (Inputs.OnEvent("Section2")) { Direction = -1; TargetAngle = SectionAngle(TrashType.Glass); }
+						else if (Inputs.OnEvent("Section3")) { Direction = 1; TargetAngle = SectionAngle(TrashType.Problem); }
+						else if (Inputs.OnEvent("Section4")) { Direction = 1; TargetAngle = SectionAngle(TrashType.Bio); }
+					}
+					goto case 2;
 			}
 			
 			Move((Inputs.OnEventInt("MoveRight") - Inputs.OnEventInt("MoveLeft") + GamePadControl.CurrentState.ThumbSticks.Left.X) * Speed);

@@ -442,6 +442,7 @@ namespace DJ_Trash_Beater
             mpSettings.Add("Mouse", cSettings_Mouse);
             mpSettings.Add("Keyboard1",cSettings_Keyboard1,cSettings_Mouse);
             mpSettings.Add("Keyboard2",cSettings_Keyboard2,cSettings_Mouse);
+            mpSettings.Add("Keyboard3",cSettings_Keyboard3,cSettings_Mouse);
             mpSettings.SetBackButton(BackButton);
 
             cSettings_AutoDetect.TipText = "Allow game to detect controller";

@@ -224,6 +224,7 @@ namespace DJ_Trash_Beater.Tests
                 game.Choose("mpSettings", "AutoPause");
                 game.Choose("mpSettings", "AutoThrow");
                 game.Choose("mpSettings", "Keyboard2");
+                game.Choose("mpSettings", "Keyboard3");
                 game.Press(Keys.Escape);
                 game.Until(() => game.Menu == GameDriver.MAINMENU);
                 saved = File.ReadAllText(GameDriver.SettingsFile);
@@ -232,8 +233,8 @@ namespace DJ_Trash_Beater.Tests
             {
                 Assert.True(game.Get<MenuCheckbox>("cSettings_AutoPause").Value);
                 Assert.True(game.Get<MenuCheckbox>("cSettings_AutoThrow").Value);
-                Assert.Equal(2, game.Get<MenuCheckbox>("cSettings_Mouse").GetGroupIntValue());
-                Assert.Equal(2, game.Get<Player>("Player").ControlType);
+                Assert.Equal(3, game.Get<MenuCheckbox>("cSettings_Mouse").GetGroupIntValue());
+                Assert.Equal(3, game.Get<Player>("Player").ControlType);
             }, settings: saved);
         }
 

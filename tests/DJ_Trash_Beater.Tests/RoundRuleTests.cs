@@ -147,6 +147,16 @@ namespace DJ_Trash_Beater.Tests
                 Assert.DoesNotContain(batted, TrashCollection.TrashList);
                 Assert.Equal(100, player.Scores);
                 Assert.All(Compactor.CompactorList, compactor => Assert.Equal(100, compactor.Health));
+
+                player.ControlType = 3;
+                foreach ((Keys key, TrashType section) in new[] { (Keys.NumPad3, TrashType.Bio), (Keys.NumPad7, TrashType.Glass) })
+                {
+                    game.SetKeys(key);
+                    Inputs.Update();
+                    Inputs.Update();
+                    player.Update(world);
+                    Assert.Equal(section, player.AngleSection);
+                }
             });
         }
 
