@@ -697,7 +697,7 @@ namespace DJ_Trash_Beater
             LeftTree.Ls[2] = new Image("World/Tree/bush n/bush_n_", ".png", 2, 1, 24, 0.1f);
             LeftTree.Ls[3] = new Image("World/Tree/bush w/bush_w_", ".png", 2, 1, 24, 0.1f);
             LeftTree.Ls[4] = new Image("World/Tree/bush s/bush_s_", ".png", 2, 1, 24, 0.1f);
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < Tree.LCount; i++)
             {
                 LeftTree.Ls[i].Align = Align.Center;
                 LeftTree.Ls[i].OffsetScale = 1;
@@ -1208,7 +1208,7 @@ namespace DJ_Trash_Beater
                             {
                                 Player.Money -= UC.NeedPoints;
                                 UC.PointNeed[(UC.ActiveUpdate - 1)] = 0;
-                                for (int i = 0; i < 4; i++)
+                                for (int i = 0; i < Compactor.CompactorCount; i++)
                                 {
                                     Compactor.CompactorList[i].TakeAllTrashTypes = true;
                                 }
@@ -1304,23 +1304,23 @@ namespace DJ_Trash_Beater
                     MenuTrashes.Update(World, Screen);
                     if (mbMain_Start.Hitted)
                     {
-                        mpMain.ChangePage(2);
+                        mpMain.ChangePage(MUSICMENU);
                     }
                     if (mbMain_Tutorial.Hitted)
                     {
-                        mpMain.ChangePage(4);
+                        mpMain.ChangePage(TUTORIALMENU);
                     }
                     if (mbMain_Settings.Hitted)
                     {
-                        mpMain.ChangePage(3);
+                        mpMain.ChangePage(SETTINGSMENU);
                     }
                     if (mbMain_Scores.Hitted)
                     {
-                        mpMain.ChangePage(5);
+                        mpMain.ChangePage(SCORESMENU);
                     }
                     if (mbMain_Credits.Hitted)
                     {
-                        mpMain.ChangePage(6);
+                        mpMain.ChangePage(CREDITSMENU);
                     }
                     if (mbMain_Exit.Hitted)
                     {
@@ -1385,7 +1385,7 @@ namespace DJ_Trash_Beater
                                 RemoveFromPlaylist();
                             }
                         }
-                        mpMusic.ChangePage(8);
+                        mpMusic.ChangePage(MENUTOGAMEFADE);
                         SetSanity();
                     }
                     if (mbMusic_QPlay.Hitted)
@@ -1393,17 +1393,17 @@ namespace DJ_Trash_Beater
                         ltbMusic_Play.Clear();
                         ClearAndFillMusicList();
                         int c = ltbMusic_Music.Count;
-                        for (int i = 0; i < Math.Min(5, c); i++)
+                        for (int i = 0; i < Math.Min(QPLAYRANDOMSONGCOUNT, c); i++)
                         {
                             ltbMusic_Music.Value = Func.Clamp((int)(ltbMusic_Music.Count * Rand.NextDouble()), 0, ltbMusic_Music.Count - 1);
                             AddToPlaylist();
                         }
-                        mpMusic.ChangePage(8);
+                        mpMusic.ChangePage(MENUTOGAMEFADE);
                         SetSanity();
                     }
                     if (mpMusic.Back)
                     {
-                        mpMusic.ChangePage(1);
+                        mpMusic.ChangePage(MAINMENU);
                     }
                     break;
                 case TUTORIALMENU:
@@ -1412,7 +1412,7 @@ namespace DJ_Trash_Beater
                     TutorialMenu = (byte)sbTutorial_Basic.GetGroupIntValue();
                     if (mpTutorial.Back)
                     {
-                        mpTutorial.ChangePage(1);
+                        mpTutorial.ChangePage(MAINMENU);
                     }
                     break;
                 case SETTINGSMENU:
@@ -1430,7 +1430,7 @@ namespace DJ_Trash_Beater
                     Player.ControlType = (byte)cSettings_Mouse.GetGroupIntValue();
                     if (mpSettings.Back)
                     {
-                        mpSettings.ChangePage(1);
+                        mpSettings.ChangePage(MAINMENU);
                         SaveSettings();
                     }
                     break;
@@ -1438,7 +1438,7 @@ namespace DJ_Trash_Beater
                     mpScores.Update(ref Menu);
                     if (mpScores.Back)
                     {
-                        mpScores.ChangePage(1);
+                        mpScores.ChangePage(MAINMENU);
                     }
                     break;
 
@@ -1467,14 +1467,14 @@ namespace DJ_Trash_Beater
                     }
                     if (mpCredits.Back)
                     {
-                        mpCredits.ChangePage(1);
+                        mpCredits.ChangePage(MAINMENU);
                     }
                     break;
                 case GAMEENDSCORES:
                     mpEndScores.Update(ref Menu);
                     if (mpEndScores.Back)
                     {
-                        mpEndScores.ChangePage(1);
+                        mpEndScores.ChangePage(MAINMENU);
                         GameEnd();
                         Menu = GAMEENDSCORES;
                     }
@@ -1490,7 +1490,7 @@ namespace DJ_Trash_Beater
                             mbAskTutorial_Yes.Hitted || KeyboardControl.GetState(Keys.Y) == State.WasUp)
                         {
                             GameStarted = true;
-                            Menu = 4;
+                            Menu = TUTORIALMENU;
                             FirstStart = false;
                             SaveSettings();
                         }
@@ -1498,7 +1498,7 @@ namespace DJ_Trash_Beater
                             mbAskTutorial_No.Hitted || KeyboardControl.GetState(Keys.N) == State.WasUp)
                         {
                             GameStarted = true;
-                            Menu = 1;
+                            Menu = MAINMENU;
                             FirstStart = false;
                             SaveSettings();
                         }
@@ -1526,11 +1526,11 @@ namespace DJ_Trash_Beater
             }
             if (mbPause_Tutorial.Hitted)
             {
-                Menu = 4;
+                Menu = TUTORIALMENU;
             }
             if (mbPause_Settings.Hitted)
             {
-                Menu = 3;
+                Menu = SETTINGSMENU;
             }
             if (mbPause_MainMenu.Hitted)
             {

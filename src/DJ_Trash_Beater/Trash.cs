@@ -408,14 +408,14 @@ namespace DJ_Trash_Beater
 
 
 
-                    Velocity.Y += ((300.0f - Position.Y) / 20.0f);
+                    Velocity.Y += ((Player.TheHandTrashLevel - Position.Y) / 20.0f);
 
-                    if(Math.Abs(300.0f - Position.Y) < 100.0f)
+                    if(Math.Abs(Player.TheHandTrashLevel - Position.Y) < 100.0f)
                     {
                         Velocity.Y *= 0.9f;
                     }
         
-                    TrashCollection.TrashLevel = -300;
+                    TrashCollection.TrashLevel = TrashCollection.DefaultTrashLevel;
                 }
             }
         }
@@ -425,7 +425,7 @@ namespace DJ_Trash_Beater
 
         protected void UpdateMove(WELREVEL.World world)
         {
-            Velocity.Y += -500 * world.FrameTime * Mass;
+            Velocity.Y += WELREVEL.World.Gravity * world.FrameTime * Mass;
 
             if((CollideToGroundObj) || (CollideToGround))
             {

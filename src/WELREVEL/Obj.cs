@@ -164,7 +164,7 @@ namespace WELREVEL
 
         protected virtual void UpdateMove(World world)
         {
-            Velocity.Y += -500 * world.FrameTime*Mass;
+            Velocity.Y += World.Gravity * world.FrameTime*Mass;
             Position += Velocity * world.FrameTime;
 
             Velocity *= (1 - AirFriction * world.FrameTime);
@@ -209,9 +209,9 @@ namespace WELREVEL
 
         protected void UpdateGroundCollision()
         {
-            if(Position.Y-Range < -325f)
+            if(Position.Y-Range < World.GroundLevel)
             {
-                Position.Y = -325f + Range - .01f;
+                Position.Y = World.GroundLevel + Range - .01f;
 
                 Velocity.Y *=-E;
                 Velocity.X *=(1-Friction);
