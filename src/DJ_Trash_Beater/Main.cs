@@ -496,7 +496,7 @@ namespace DJ_Trash_Beater
             //*** Pause menu ***
             mpPause = new MenuPage();
             mpPause.Fade = 1f;
-            mbPause_Resume = new MenuButton("", ButtonFont, PAUSEBUTTONS_X, PAUSEBUTTONS_X, TM.Load("GUI/resume_back"), TM.G("Button_Select"));
+            mbPause_Resume = new MenuButton("", ButtonFont, PAUSEBUTTONS_X, 200, TM.Load("GUI/resume_back"), TM.G("Button_Select"));
             mbPause_Tutorial = new MenuButton("", ButtonFont, PAUSEBUTTONS_X, 250, TM.Load("GUI/tutorial_back"), TM.G("Button_Select"));
             mbPause_Settings = new MenuButton("", ButtonFont, PAUSEBUTTONS_X, 300, TM.Load("GUI/settings_back"), TM.G("Button_Select"));
             mbPause_MainMenu = new MenuButton("", ButtonFont, PAUSEBUTTONS_X, 350, TM.Load("GUI/mainmenu_back"), TM.G("Button_Select"));
@@ -529,7 +529,7 @@ namespace DJ_Trash_Beater
             
             mpPause.ImageGroup.Add(TM.Load("menu/paused"), new Vector2(Screen.Width / 2, Screen.Height / 2));
             mpPause.ImageGroup.GetImage(0).Align = Align.Center;
-            mpPause.ImageGroup.Add(TM.Load("menu/pause_back"), new Vector2(PAUSEBUTTONS_X + 718, 44));
+            mpPause.ImageGroup.Add(TM.Load("menu/pause_back"), new Vector2(918, 44));
 
             //** Ask tutorial at first start
             mpAskTutorial = new MenuPage();
@@ -551,7 +551,7 @@ namespace DJ_Trash_Beater
 
             //** Name entry
             SKB = new ScreenKeyboard(0, 540, Screen.Dot, SmallFont);
-            SKB.PositionSize.X = (Screen.Width / 2 - SKB.PositionSize.Width / 2) + PAUSEBUTTONS_X;
+            SKB.PositionSize.X = (Screen.Width / 2 - SKB.PositionSize.Width / 2) + 200;
             mpName = new MenuPage();
             mpName.Fade = 1;
             mbName_Keyboard = new MenuButton("", ButtonFont, 1040, 660, 100, 40, TM.Load("Gui/Keyboard_Back"), TM.G("Button_Select"));
@@ -706,7 +706,7 @@ namespace DJ_Trash_Beater
 
             CloudsControl = new Clouds();
             SparksControl1 = new Sparks(.005f, new Image("world/spark/Effects_Spark", "", 1, 0, 5, 0.1f));
-            SparksControl2 = new Sparks(TOGAMEFADESPEED, new Image("world/fly/Effects_Firefly", "", 1, 0, 5, 0.1f));
+            SparksControl2 = new Sparks(.01f, new Image("world/fly/Effects_Firefly", "", 1, 0, 5, 0.1f));
 
             Sun = new Sun(new Vector2(Camera.Width / 2 - 100, Camera.Height / 2 - 100));
 
@@ -880,7 +880,7 @@ namespace DJ_Trash_Beater
                         FrontBGControl.Update(World);
 
                         Laser.Update(World.FrameTime);
-                        LaserRotation += TOGAMEFADESPEED;
+                        LaserRotation += .01f;
                         RoadParts.Update(World.FrameTime);
                         BuildingParts.Update(World.FrameTime);
                         BuildingParts.GetImage(-2).Frame = (int)(Func.Clamp(MM.GetMaxFrequencies(0, 5), 0f, 1f) * BuildingParts.GetImage(-2).Frames);
@@ -1668,15 +1668,15 @@ namespace DJ_Trash_Beater
 
                     if (AutoThrowAlpha > 0)
                     {
-                        Func.Box(Screen, new Rectangle(Screen.Width - 210, 10, PAUSEBUTTONS_X, 50), 0, new Color(0, 0, 0, (int)(byte)(AutoThrowAlpha * 255)), true);
+                        Func.Box(Screen, new Rectangle(Screen.Width - 210, 10, 200, 50), 0, new Color(0, 0, 0, (int)(byte)(AutoThrowAlpha * 255)), true);
                         Func.Box(Screen, new Rectangle(Screen.Width - 209, 11, 198, 48), 0, new Color(255, 255, 255, (int)(byte)(AutoThrowAlpha * 255)), true);
-                        Screen.DrawString(SmallFont, "Do you want enable auto", new Vector2(Screen.Width - PAUSEBUTTONS_X, 15F), new Color(0, 0, 0, (int)(byte)(AutoThrowAlpha * 255)));
-                        Screen.DrawString(SmallFont, "throw?", new Vector2(Screen.Width - PAUSEBUTTONS_X, 30), new Color(0, 0, 0, (int)(byte)(AutoThrowAlpha * 255)));
+                        Screen.DrawString(SmallFont, "Do you want enable auto", new Vector2(Screen.Width - 200, 15F), new Color(0, 0, 0, (int)(byte)(AutoThrowAlpha * 255)));
+                        Screen.DrawString(SmallFont, "throw?", new Vector2(Screen.Width - 200, 30), new Color(0, 0, 0, (int)(byte)(AutoThrowAlpha * 255)));
                         if (!Inputs.ControlGamepad)
                         {
                             mpGame.Color = new Color(1, 1, 1, AutoThrowAlpha);
                             mpGame.Draw(Screen);
-                            if (Func.PointInRectangle(MouseControl.MouseV(), new Rectangle(Screen.Width - 210, 10, PAUSEBUTTONS_X, 50)))
+                            if (Func.PointInRectangle(MouseControl.MouseV(), new Rectangle(Screen.Width - 210, 10, 200, 50)))
                             {
                                 ShowCursor = true;
                             }
@@ -1852,7 +1852,7 @@ namespace DJ_Trash_Beater
                             if (mpScores.SelectedIndex - 6 == i)
                             {
                                 Screen.DrawString(MenuTitleFont, (i + 1) + ". ", new Vector2(100, SCORES_Y + i * 50), Align.TopRight, Color.Red, new Vector2(2, 2), Color.Black);
-                                Screen.DrawString(MenuTitleFont, score.Scores + "  " + score.Name, new Vector2(SCORES_Y, SCORES_Y + i * 50), Align.None, Color.Red, new Vector2(2, 2), Color.Black);
+                                Screen.DrawString(MenuTitleFont, score.Scores + "  " + score.Name, new Vector2(100, SCORES_Y + i * 50), Align.None, Color.Red, new Vector2(2, 2), Color.Black);
                                 Screen.DrawString(MenuTitleFont, "Time: " + score.PlayTime.ToString().Substring(0, 8), new Vector2((Screen.Width / 2), 50), Align.None, Color.White, new Vector2(4, 4), Color.Black);
                                 Screen.DrawString(MenuTitleFont, "Max combo: " + score.MaxCombo, new Vector2((Screen.Width / 2), 110), Align.None, Color.White, new Vector2(4, 4), Color.Black);
                                 Screen.DrawString(MenuTitleFont, "Songs completed: " + score.SongCount, new Vector2((Screen.Width / 2), 170), Align.None, Color.White, new Vector2(4, 4), Color.Black);
@@ -1864,7 +1864,7 @@ namespace DJ_Trash_Beater
                             else
                             {
                                 Screen.DrawString(MenuTitleFont, (i + 1) + ". ", new Vector2(100, SCORES_Y + i * 50), Align.TopRight, Color.White, new Vector2(5, 5), Color.Black);
-                                Screen.DrawString(MenuTitleFont, score.Scores + "  " + score.Name, new Vector2(SCORES_Y, SCORES_Y + i * 50), Align.None, Color.White, new Vector2(5, 5), Color.Black);
+                                Screen.DrawString(MenuTitleFont, score.Scores + "  " + score.Name, new Vector2(100, SCORES_Y + i * 50), Align.None, Color.White, new Vector2(5, 5), Color.Black);
                             }
                             hcScores[i].Visible = true;
                             i++;
@@ -1934,7 +1934,7 @@ namespace DJ_Trash_Beater
                 case MENUTOGAMEFADE:
                     if (FirstStart)
                     {
-                        Func.Box(Screen, TM.G("Msg_Back"), new Rectangle(Screen.Width / 2 - 300, Screen.Height / 2 - 100, 600, PAUSEBUTTONS_X), 0, Color.White, true);
+                        Func.Box(Screen, TM.G("Msg_Back"), new Rectangle(Screen.Width / 2 - 300, Screen.Height / 2 - 100, 600, 200), 0, Color.White, true);
                         Screen.DrawString(BigMenuFont, "Since it's your first time -", new Vector2(Screen.Width / 2, Screen.Height / 2 - 60), Align.Center, Color.White, new Vector2(1), Color.Black);
                         Screen.DrawString(BigMenuFont, "would you like to enter", new Vector2(Screen.Width / 2, Screen.Height / 2 - 28), Align.Center, Color.White, new Vector2(1), Color.Black);
                         Screen.DrawString(BigMenuFont, "the tutorial menu?", new Vector2(Screen.Width / 2, Screen.Height / 2 + 4), Align.Center, Color.White, new Vector2(1), Color.Black);
@@ -2237,7 +2237,7 @@ namespace DJ_Trash_Beater
                 Screen.DrawString(MenuTitleFont, "Rank: " + ScoreC.Rank(TotalScores, Difficulty, (byte)GameMode), new Vector2(Screen.Width / 4, Screen.Height - 100), Align.Center, Color.White, new Vector2(5, 5), Color.Black);
             }
 
-            Screen.DrawString(SmallMenuFont, "Write your name:", new Vector2(Screen.Width / 2, Screen.Height / 2), 1, BACKBUTTON_H, Align.Center, Color.White, new Vector2(2, 2), Color.Black);
+            Screen.DrawString(SmallMenuFont, "Write your name:", new Vector2(Screen.Width / 2, Screen.Height / 2), 1, 40, Align.Center, Color.White, new Vector2(2, 2), Color.Black);
             SKB.Draw(Screen);
             Screen.DrawString(MenuTitleFont, SKB.Text + "_", new Vector2(Screen.Width / 2, Screen.Height / 2 - 20), 2, 40, Align.Top, Color.White, new Vector2(5, 5), Color.Black);
         }

@@ -61,9 +61,8 @@ namespace DJ_Trash_Beater
         public Sun(Vector2 position)
         {
             this.Position = position;
-            var scale = 0.5f;
             this.layers[0] = new Image(TM.Load(@"World/sun/sun_center_layer1.png"), 1, 0.0f);
-            this.layers[1] = new Image(@"World/sun/sun_animated_", "_layer2.png", 2, 1, 5, scale);
+            this.layers[1] = new Image(@"World/sun/sun_animated_", "_layer2.png", 2, 1, 5, 0.5f);
             this.layers[2] = new Image(TM.Load(@"World/sun/sun_fading_revolving_layer3.png"), 1, 0.1f);
             this.layers[3] = new Image(TM.Load(@"World/sun/sun_background_layer4.png"), 1, 0.1f);
             this.layerS[1] = 0.2f;

@@ -123,27 +123,27 @@ namespace WELREVEL.Input
                     else if (Selection == 34) Selection = 9;
                     else if (Selection == 35) Selection = 19;
                     else if (Selection == 10) Selection = 34;
-                    else if (Selection == Limit) Selection = 35;
+                    else if (Selection == 20) Selection = 35;
                     else if (Selection == 31) Selection = 32;
                     else if (Selection == 33) Selection = 31;
                     else if (Selection == 36) Selection = 33;
                 }
                 else if (KeyboardControl.GetState(Keys.Right) == State.WasDown || GamePadControl.GetState(Buttons.DPadRight, PlayerIndex.One) == State.WasDown)
                 {
-                    if ((Selection >= 0 && Selection < 9) || (Selection >= 10 && Selection < 19) || (Selection >= Limit && Selection < 29)) Selection++;
+                    if ((Selection >= 0 && Selection < 9) || (Selection >= 10 && Selection < 19) || (Selection >= 20 && Selection < 29)) Selection++;
                     else if (Selection == 9) Selection = 34;
                     else if (Selection == 19) Selection = 35;
                     else if (Selection == 29 || Selection == 33) Selection = 36;
                     else if (Selection == 34) Selection = 10;
-                    else if (Selection == 35) Selection = Limit;
+                    else if (Selection == 35) Selection = 20;
                     else if (Selection == 32) Selection = 31;
                     else if (Selection == 31) Selection = 33;
                 }
                 else if (KeyboardControl.GetState(Keys.Up) == State.WasDown || GamePadControl.GetState(Buttons.DPadUp, PlayerIndex.One) == State.WasDown)
                 {
-                    if ((Selection >= 10 && Selection <= 19) || (Selection >= Limit && Selection <= 29)) Selection -= 10;
+                    if ((Selection >= 10 && Selection <= 19) || (Selection >= 20 && Selection <= 29)) Selection -= 10;
                     else if (Selection == 35 || Selection == 36) Selection--;
-                    else if (Selection == 32) Selection = Limit;
+                    else if (Selection == 32) Selection = 20;
                     else if (Selection == 31) Selection = 22;
                     else if (Selection == 33) Selection = 28;
                 }
@@ -151,7 +151,7 @@ namespace WELREVEL.Input
                 {
                     if ((Selection >= 10 && Selection <= 19) || (Selection >= 0 && Selection <= 9)) Selection += 10;
                     else if (Selection == 34 || Selection == 35) Selection++;
-                    else if (Selection == Limit || Selection == 21) Selection = 32;
+                    else if (Selection == 20 || Selection == 21) Selection = 32;
                     else if (Selection == 22 || Selection == 23 || Selection == 24 || Selection == 25 || Selection == 26 || Selection == 27) Selection = 31;
                     else if (Selection == 28 || Selection == 29) Selection = 33;
                 }
@@ -168,8 +168,8 @@ namespace WELREVEL.Input
                 if (GamePadControl.GetState(Buttons.Back, PlayerIndex.One) == State.WasDown && Text.Length > 0) Text = Text.Substring(0, Text.Length - 1);
                 // Kolla för input:
                 for (int i = 0; i < 10; i++) if (UpdateButton(new Vector2(i, 0), 1, 1)) { Text += (Shift ? BigChars[i] : Special ? Specials[i] : SmallChars[i]).ToString(); Selection = i; }
-                for (int i = 10; i < Limit; i++) if (UpdateButton(new Vector2(i - 10, 1), 1, 1)) { Text += (Shift ? BigChars[i] : Special ? Specials[i] : SmallChars[i]).ToString(); Selection = i; }
-                for (int i = Limit; i < 30; i++) if (UpdateButton(new Vector2(i - Limit, 2), 1, 1)) { Text += (Shift ? BigChars[i] : Special ? Specials[i] : SmallChars[i]).ToString(); Selection = i; }
+                for (int i = 10; i < 20; i++) if (UpdateButton(new Vector2(i - 10, 1), 1, 1)) { Text += (Shift ? BigChars[i] : Special ? Specials[i] : SmallChars[i]).ToString(); Selection = i; }
+                for (int i = 20; i < 30; i++) if (UpdateButton(new Vector2(i - 20, 2), 1, 1)) { Text += (Shift ? BigChars[i] : Special ? Specials[i] : SmallChars[i]).ToString(); Selection = i; }
                 if (UpdateButton(new Vector2(0, 3), 2, 1)) { Func.Switch(ref Shift); Special = false; Selection = 32; }
                 if (UpdateButton(new Vector2((2), 3), 6, 1)) { Text += " "; Selection = 31; }
                 if (UpdateButton(new Vector2(8, 3), 2, 1)) { Func.Switch(ref Special); Shift = false; Selection = 33; }
@@ -261,8 +261,8 @@ namespace WELREVEL.Input
                 screen.Draw(Dot, new Rectangle(PositionSize.X + BorderWidth, PositionSize.Y + BorderWidth, PositionSize.Width - BorderWidth * 2, PositionSize.Height - BorderWidth * 2), BackColor);
                 // Knappar
                 for (int i = 0; i < 10; i++) DrawButton(screen, new Vector2(i, 0), (Shift ? BigChars[i] : Special ? Specials[i] : SmallChars[i]).ToString(), i);
-                for (int i = 10; i < Limit; i++) DrawButton(screen, new Vector2(i - 10, 1), (Shift ? BigChars[i] : Special ? Specials[i] : SmallChars[i]).ToString(), i);
-                for (int i = Limit; i < 30; i++) DrawButton(screen, new Vector2(i - Limit, 2), (Shift ? BigChars[i] : Special ? Specials[i] : SmallChars[i]).ToString(), i);
+                for (int i = 10; i < 20; i++) DrawButton(screen, new Vector2(i - 10, 1), (Shift ? BigChars[i] : Special ? Specials[i] : SmallChars[i]).ToString(), i);
+                for (int i = 20; i < 30; i++) DrawButton(screen, new Vector2(i - 20, 2), (Shift ? BigChars[i] : Special ? Specials[i] : SmallChars[i]).ToString(), i);
                 // Förändrings knapparna 
                 DrawButton(screen, new Vector2(0, 3), 2, 1, "Capital", 32, Shift);
                 DrawButton(screen, new Vector2(2, 3), 6, 1, " ", 31, false);
