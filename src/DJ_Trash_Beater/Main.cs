@@ -692,16 +692,16 @@ namespace DJ_Trash_Beater
             Texture2D treeTexture = TM.Load("World/Tree/Tree.png");
             LeftTree = new Tree(treeTexture, new Vector2(-Screen.Width / 2 + 150, -125));
             RightTree = new Tree(treeTexture, new Vector2(Screen.Width / 2 - 100, -125));
-            LeftTree.Ls[0] = new Image("World/Tree/bush e/bush_e_", ".png", 2, 1, 24, 0.1f);
-            LeftTree.Ls[1] = new Image("World/Tree/bush se/bush_se_", ".png", 2, 1, 24, 0.1f);
-            LeftTree.Ls[2] = new Image("World/Tree/bush n/bush_n_", ".png", 2, 1, 24, 0.1f);
-            LeftTree.Ls[3] = new Image("World/Tree/bush w/bush_w_", ".png", 2, 1, 24, 0.1f);
-            LeftTree.Ls[4] = new Image("World/Tree/bush s/bush_s_", ".png", 2, 1, 24, 0.1f);
-            for (int i = 0; i < Tree.LCount; i++)
+            LeftTree.Lights[0] = new Image("World/Tree/bush e/bush_e_", ".png", 2, 1, 24, 0.1f);
+            LeftTree.Lights[1] = new Image("World/Tree/bush se/bush_se_", ".png", 2, 1, 24, 0.1f);
+            LeftTree.Lights[2] = new Image("World/Tree/bush n/bush_n_", ".png", 2, 1, 24, 0.1f);
+            LeftTree.Lights[3] = new Image("World/Tree/bush w/bush_w_", ".png", 2, 1, 24, 0.1f);
+            LeftTree.Lights[4] = new Image("World/Tree/bush s/bush_s_", ".png", 2, 1, 24, 0.1f);
+            for (int i = 0; i < Tree.LightCount; i++)
             {
-                LeftTree.Ls[i].Align = Align.Center;
-                LeftTree.Ls[i].OffsetScale = 1;
-                RightTree.Ls[i] = LeftTree.Ls[i].Clone();
+                LeftTree.Lights[i].Align = Align.Center;
+                LeftTree.Lights[i].OffsetScale = 1;
+                RightTree.Lights[i] = LeftTree.Lights[i].Clone();
             }
 
             CloudsControl = new Clouds();
@@ -822,7 +822,7 @@ namespace DJ_Trash_Beater
         #region Update all game components
         private void UpdateGame(GameTime gameTime)
         {
-            bool noAutoThrowAsk = false;
+            bool updateCircleReopened = false;
             if (IsActive && cSettings_KeepMouseOnScreen.Value)
             {
                 Point np = Posi.KeepPointInRectangle(MouseControl.MouseP(), Screen.Full, 10);
@@ -1106,10 +1106,10 @@ namespace DJ_Trash_Beater
                             CompactorRepairMode = false;
                             UC.Show = true;
                             UC.CircleOpen = Direction.Up;
-                            noAutoThrowAsk = true;
+                            updateCircleReopened = true;
                         }
                     }
-                    if (!noAutoThrowAsk)
+                    if (!updateCircleReopened)
                     {
                         UC.Update(World, Player);
                     }

@@ -269,19 +269,19 @@ namespace DJ_Trash_Beater
         public void GetMusicFromMediaPlayer()
         {
             MediaLibrary library = new MediaLibrary();
-            bool better = true;
+            bool notListed = true;
             for (int i = 0; i < library.Songs.Count; i++)
             {
                 for (int u = 0; u < MusicList.Count; u++)
                 {
                     if (MusicList[u].Name == library.Songs[i].Name)
                     {
-                        better = false;
+                        notListed = false;
                         break;
                     }
                 }
 
-                if (better)
+                if (notListed)
                 {
                     Music M = new Music();
                     M.Name = library.Songs[i].Name;
@@ -290,7 +290,7 @@ namespace DJ_Trash_Beater
                     M.Artist = library.Songs[i].Artist.ToString();
                     MusicList.Add(M);
                 }
-                better = true;
+                notListed = true;
             }
         }
 

@@ -43,9 +43,9 @@ namespace DJ_Trash_Beater
                 {
                     string line = sr.ReadLine();
                     string tempname = WELREVEL.Func.GetWord(line, 1, ";");
-                    string tempdatet = WELREVEL.Func.GetWord(line, 2, ";");
+                    string tempdatetext = WELREVEL.Func.GetWord(line, 2, ";");
                     var tempdate = DateTime.Now;
-                    if (!DateTime.TryParse(tempdatet, out tempdate))
+                    if (!DateTime.TryParse(tempdatetext, out tempdate))
                     {
                         tempdate = new DateTime();
                     }
@@ -56,10 +56,10 @@ namespace DJ_Trash_Beater
                         tempscore = 0;
                     }
 
-                    int tempgenre;
-                    if (!int.TryParse(WELREVEL.Func.GetWord(line, 4, ";"), out tempgenre))
+                    int tempdifficulty;
+                    if (!int.TryParse(WELREVEL.Func.GetWord(line, 4, ";"), out tempdifficulty))
                     {
-                        tempgenre = 0;
+                        tempdifficulty = 0;
                     }
 
                     byte tempmode;
@@ -98,7 +98,7 @@ namespace DJ_Trash_Beater
                         tempmusics[i] = WELREVEL.Func.GetWord(line, 10 + i, ";");
                     }
 
-                    this.AddScores(tempname, tempdate, tempscore, (Difficulty)tempgenre, tempmode, (End)tempend, tempcombo, temptime, ref tempmusics);
+                    this.AddScores(tempname, tempdate, tempscore, (Difficulty)tempdifficulty, tempmode, (End)tempend, tempcombo, temptime, ref tempmusics);
                 }
 
                 sr.Close();
@@ -115,13 +115,13 @@ namespace DJ_Trash_Beater
             {
                 if (scr.Scores > 0)
                 {
-                    string date = scr.Name + ";" + scr.Date + ";" + scr.Scores + ";" + (int)scr.Difficulty + ";" + scr.GameMode + ";" + (int)scr.EndReason + ";" + scr.MaxCombo + ";" + scr.PlayTime + ";" + scr.SongCount;
+                    string line = scr.Name + ";" + scr.Date + ";" + scr.Scores + ";" + (int)scr.Difficulty + ";" + scr.GameMode + ";" + (int)scr.EndReason + ";" + scr.MaxCombo + ";" + scr.PlayTime + ";" + scr.SongCount;
                     for (int i = 0; i < scr.SongCount; i++)
                     {
-                        date += ";" + scr.Musics[i];
+                        line += ";" + scr.Musics[i];
                     }
 
-                    sw.WriteLine(date);
+                    sw.WriteLine(line);
                 }
             }
 
@@ -176,18 +176,18 @@ namespace DJ_Trash_Beater
             this.Rank(scores, difficulty, gameMode);
             if (scores >= 0)
             {
-                bool notInserted = false;
+                bool inserted = false;
                 for (int i = this.Scores.Count - 1; i >= 0; i--)
                 {
                     if (this.Scores[i].Scores >= scores)
                     {
                         this.Scores.Insert(i + 1, new Score(name, dateTime, scores, difficulty, gameMode, endReason, maxCombo, playTime, ref songs));
-                        notInserted = true;
+                        inserted = true;
                         break;
                     }
                 }
 
-                if (!notInserted)
+                if (!inserted)
                 {
                     this.Scores.Insert(0, new Score(name, dateTime, scores, difficulty, gameMode, endReason, maxCombo, playTime, ref songs));
                 }

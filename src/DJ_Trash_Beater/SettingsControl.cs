@@ -18,9 +18,9 @@ namespace DJ_Trash_Beater {
 
         public void Load() {
             if (File.Exists(FileName)) {
-                StreamReader sw = new StreamReader(FileName);
-                while (!sw.EndOfStream) {
-                    string l = sw.ReadLine();
+                StreamReader sr = new StreamReader(FileName);
+                while (!sr.EndOfStream) {
+                    string l = sr.ReadLine();
                     if (l != "")
                         if (l.Substring(0, 1) != "#") {
                             string name = WELREVEL.Func.GetWord(l, 1, "=").Trim().ToLower();
@@ -34,7 +34,7 @@ namespace DJ_Trash_Beater {
                             }
                         }
                 }
-                sw.Close();
+                sr.Close();
             }
         }
 

@@ -37,7 +37,7 @@ namespace DJ_Trash_Beater
         /// </summary>
         public Genre CurrentTheme = Genre.None;
 
-        private ColorAnimation L2CA;
+        private ColorAnimation Layer2ColorAnimation;
 
         /// <summary>
         /// 各個物件疊加層。
@@ -67,7 +67,7 @@ namespace DJ_Trash_Beater
             this.layers[3] = new Image(TM.Load(@"World/sun/sun_background_layer4.png"), 1, 0.1f);
             this.layerS[1] = 0.2f;
             this.layerS[2] = -0.2f;
-            this.L2CA = new ColorAnimation(
+            this.Layer2ColorAnimation = new ColorAnimation(
                 new Color(1f, 1f, 1f, 0.5f),
                 new Vector4(0, 0, 0, 126),
                 new Vector4(0, 0, 0, 1f));
@@ -121,9 +121,9 @@ namespace DJ_Trash_Beater
                 this.layers[i].Color = this.Color;
             }
 
-            this.L2CA.Color = new Color(this.Color.R, this.Color.G, this.Color.B, 0.5f);
-            this.L2CA.Update(world.FrameTime);
-            this.layers[2].Color = Func.MixColors(this.L2CA.GetColor(), this.Color);
+            this.Layer2ColorAnimation.Color = new Color(this.Color.R, this.Color.G, this.Color.B, 0.5f);
+            this.Layer2ColorAnimation.Update(world.FrameTime);
+            this.layers[2].Color = Func.MixColors(this.Layer2ColorAnimation.GetColor(), this.Color);
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
-using HC = WELREVEL.Graphics;
+using WELREVEL.Graphics;
 
 
 namespace DJ_Trash_Beater
@@ -62,10 +62,10 @@ namespace DJ_Trash_Beater
 
         public bool PointLost;
 
-        public HC.Image GlowImage;
+        public Image GlowImage;
 
 
-        public Trash(string name, TrashType trashtype, HC.Image image, HC.Image glowImage, float range):
+        public Trash(string name, TrashType trashtype, Image image, Image glowImage, float range):
             this(name, trashtype, image, glowImage, range, true) { 
         
         }
@@ -84,7 +84,7 @@ namespace DJ_Trash_Beater
 
         public Trash[] CollisionTrash = new Trash[256];
 
-        public Trash(string name, TrashType trashtype, HC.Image image, HC.Image glowImage, float range, bool inGame)
+        public Trash(string name, TrashType trashtype, Image image, Image glowImage, float range, bool inGame)
         {
             Name = name;
             TrashType = trashtype;
@@ -203,18 +203,18 @@ namespace DJ_Trash_Beater
 
                 var angle2 = MathHelper.PiOver2 - angle;
 
-                var realangl = WELREVEL.Func.Angle(Velocity);
+                var realAngle = WELREVEL.Func.Angle(Velocity);
 
                 var vecLength = Velocity.Length();
 
-                Velocity.X = (float)(Math.Cos(realangl + angle2)) * vecLength * (1.0f - Friction);
-                Velocity.Y = (float)(Math.Sin(realangl + angle2)) * vecLength * E;
+                Velocity.X = (float)(Math.Cos(realAngle + angle2)) * vecLength * (1.0f - Friction);
+                Velocity.Y = (float)(Math.Sin(realAngle + angle2)) * vecLength * E;
 
-                realangl = WELREVEL.Func.Angle(Velocity);
+                realAngle = WELREVEL.Func.Angle(Velocity);
                 vecLength = Velocity.Length();
 
-                Velocity.X = -(float)(Math.Cos(realangl - angle2)) * vecLength;
-                Velocity.Y = -(float)(Math.Sin(realangl - angle2)) * vecLength;
+                Velocity.X = -(float)(Math.Cos(realAngle - angle2)) * vecLength;
+                Velocity.Y = -(float)(Math.Sin(realAngle - angle2)) * vecLength;
 
                 RotVelocity -= Velocity.X * 0.001f;
             }
@@ -453,7 +453,7 @@ namespace DJ_Trash_Beater
             float distance;
             foreach (WELREVEL.Wall wall in wallCollection.WallList)
             {
-                if (!(wall is TrashWall) || ((((TrashWall)wall).TrastTypes & this.TrashType) == 0))
+                if (!(wall is TrashWall) || ((((TrashWall)wall).TrashTypes & this.TrashType) == 0))
                 {
                 point = wall.ClosestPointLineSegment(Position);
                 distance = WELREVEL.Func.Distance(Position, point);
@@ -471,17 +471,17 @@ namespace DJ_Trash_Beater
 
                     double angle = MathHelper.PiOver2 - pointAngle;
 
-                    double realangl = WELREVEL.Func.Angle(Velocity);
+                    double realAngle = WELREVEL.Func.Angle(Velocity);
                     float vecLength = Velocity.Length();
 
-                    Velocity.X = (float)(Math.Cos(realangl + angle)) * vecLength * (1.0f - Friction);
-                    Velocity.Y = (float)(Math.Sin(realangl + angle)) * vecLength * E;
+                    Velocity.X = (float)(Math.Cos(realAngle + angle)) * vecLength * (1.0f - Friction);
+                    Velocity.Y = (float)(Math.Sin(realAngle + angle)) * vecLength * E;
 
-                    realangl = WELREVEL.Func.Angle(Velocity);
+                    realAngle = WELREVEL.Func.Angle(Velocity);
                     vecLength = Velocity.Length();
 
-                    Velocity.X = (float)(Math.Cos(realangl - angle)) * vecLength;
-                    Velocity.Y = -(float)(Math.Sin(realangl - angle)) * vecLength;
+                    Velocity.X = (float)(Math.Cos(realAngle - angle)) * vecLength;
+                    Velocity.Y = -(float)(Math.Sin(realAngle - angle)) * vecLength;
                 }
                 }
             }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using HC = WELREVEL.Graphics;
+using WELREVEL.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using System;
@@ -35,13 +35,13 @@ namespace DJ_Trash_Beater
 
         public static void Init()
         {
-            HC.Image glow = new HC.Image(HC.TM.Load("Recycle/Trashes/glow.png"));
-            HC.Image image;
+            Image glow = new Image(TM.Load("Recycle/Trashes/glow.png"));
+            Image image;
             SoundEffect metalSound = WELREVEL.SoundManager.Load("Plastic");
             SoundEffect glassSound = WELREVEL.SoundManager.Load("Glass_bowl");
             SoundEffect banana = WELREVEL.SoundManager.Load("Very_big_teabag");
 
-            image = new HC.Image(HC.TM.Load("Recycle/Trashes/tincan.png"));
+            image = new Image(TM.Load("Recycle/Trashes/tincan.png"));
             image.AddAnimation("Whole", 1, 2, 0, 0);
             image.AddAnimation("Broken", 1, 2, 1, 0);
             image.CurrentAnimationName = "Whole";
@@ -52,7 +52,7 @@ namespace DJ_Trash_Beater
             glow           = glow.Clone();
 
 
-            image = new HC.Image(HC.TM.Load("Recycle/Trashes/glassjar.png"));
+            image = new Image(TM.Load("Recycle/Trashes/glassjar.png"));
             image.AddAnimation("Whole", 1, 2, 0, 0);
             trash = new Trash("Glass jar", TrashType.Glass, image, glow, 23.0f, false);
             trash.Scale = 1.0f;
@@ -61,7 +61,7 @@ namespace DJ_Trash_Beater
             glow = glow.Clone();
 
 
-            image = new HC.Image(HC.TM.Load("Recycle/Trashes/battery.png"));
+            image = new Image(TM.Load("Recycle/Trashes/battery.png"));
             image.AddAnimation("Whole", 4, 2, 0, 0);
             image.AddAnimation("Broken", 4, 2, 1, 0.1f, "Broken2");
             image.AddAnimation("Broken2", 4, 3, 2, 1, 0);
@@ -72,7 +72,7 @@ namespace DJ_Trash_Beater
 
             glow = glow.Clone();
 
-            image = new HC.Image(HC.TM.Load("Recycle/Trashes/teabag.png"));
+            image = new Image(TM.Load("Recycle/Trashes/teabag.png"));
             image.AddAnimation("Whole", 6, 2, 0, 0.1f);
             image.AddAnimation("Broken", 6, 2, 1, 0.1f, "Broken2");
             image.AddAnimation("Broken2", 6, 5, 2, 1, 0);
@@ -83,7 +83,7 @@ namespace DJ_Trash_Beater
 
             glow = glow.Clone();
 
-            image = new HC.Image(HC.TM.Load("Recycle/Trashes/glassbowl.png"));
+            image = new Image(TM.Load("Recycle/Trashes/glassbowl.png"));
             image.AddAnimation("Whole", 1, 2, 0, 0);
             image.AddAnimation("Broken", 1, 2, 1, 0);
             image.CurrentAnimationName = "Whole";
@@ -94,7 +94,7 @@ namespace DJ_Trash_Beater
             glow = glow.Clone();
 
 
-            image = new HC.Image(HC.TM.Load("Recycle/Trashes/SardineCan.png"));
+            image = new Image(TM.Load("Recycle/Trashes/SardineCan.png"));
             image.AddAnimation("Whole", 1, 2, 0, 0);
             image.AddAnimation("Broken", 1, 2, 1, 0);
             image.CurrentAnimationName = "Whole";
@@ -104,7 +104,7 @@ namespace DJ_Trash_Beater
 
             glow = glow.Clone();
 
-            image = new HC.Image(HC.TM.Load("Recycle/Trashes/lamp_sheet.png"));
+            image = new Image(TM.Load("Recycle/Trashes/lamp_sheet.png"));
             image.AddAnimation("Whole", 1, 2, 0, 0);
             image.AddAnimation("Broken", 1, 2, 1, 0);
             image.CurrentAnimationName = "Whole";
@@ -114,7 +114,7 @@ namespace DJ_Trash_Beater
 
             glow = glow.Clone();
 
-            image = new HC.Image(HC.TM.Load("Recycle/Trashes/scrapmeat_sheet.png"));
+            image = new Image(TM.Load("Recycle/Trashes/scrapmeat_sheet.png"));
             image.AddAnimation("Whole", 5, 2, 0, 0);
             image.AddAnimation("Broken", 5, 2, 1, 0.1f, "Broken2");
             image.AddAnimation("Broken2", 5, 4, 2, 1, 0);
@@ -126,7 +126,7 @@ namespace DJ_Trash_Beater
             glow = glow.Clone();
 
 
-            image = new HC.Image(HC.TM.Load("Recycle/Trashes/banana_sheet.png"));
+            image = new Image(TM.Load("Recycle/Trashes/banana_sheet.png"));
             image.AddAnimation("Whole", 1, 1, 0, 0);
             image.AddAnimation("Broken", 1, 1, 0, 0);
             image.CurrentAnimationName = "Whole";
@@ -136,7 +136,7 @@ namespace DJ_Trash_Beater
 
             glow = glow.Clone();
 
-            image = new HC.Image(HC.TM.Load("Recycle/Trashes/thermometer_sheet.png"));
+            image = new Image(TM.Load("Recycle/Trashes/thermometer_sheet.png"));
             image.AddAnimation("Whole", 1, 1, 0, 0);
             image.AddAnimation("Broken", 1, 1, 0, 0);
             image.CurrentAnimationName = "Whole";
@@ -146,7 +146,7 @@ namespace DJ_Trash_Beater
 
             glow = glow.Clone();
 
-            image = new HC.Image(HC.TM.Load("Recycle/Trashes/pot_sheet"));
+            image = new Image(TM.Load("Recycle/Trashes/pot_sheet"));
             image.AddAnimation("Whole", 1, 1, 0, 0);
             image.AddAnimation("Broken", 1, 1, 0, 0);
             image.CurrentAnimationName = "Whole";
@@ -156,7 +156,7 @@ namespace DJ_Trash_Beater
 
             glow = glow.Clone();
 
-            image = new HC.Image(HC.TM.Load("Recycle/Trashes/beerbottle_sheet.png"));
+            image = new Image(TM.Load("Recycle/Trashes/beerbottle_sheet.png"));
             image.AddAnimation("Whole", 1, 1, 0, 0);
             image.AddAnimation("Broken", 1, 1, 0, 0);
             image.CurrentAnimationName = "Whole";
@@ -253,7 +253,7 @@ namespace DJ_Trash_Beater
             }
         }
 
-        public static void Draw(HC.Camera camera, bool typeHelp)
+        public static void Draw(Camera camera, bool typeHelp)
         {
             ActiveCount = 0;
             for (int i = TrashList.Count; i > 0;i--)

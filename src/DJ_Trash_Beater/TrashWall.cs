@@ -9,8 +9,8 @@ namespace DJ_Trash_Beater
 {
     class TrashWall : WELREVEL.Wall
     {
-        public TrashType TrastTypes;
+        public TrashType TrashTypes;
 
-        public TrashWall(Vector2 v1, Vector2 v2, TrashType trashTypes) : base(v1, v2) { TrastTypes = trashTypes; }
+        public TrashWall(Vector2 v1, Vector2 v2, TrashType trashTypes) : base(v1, v2) { TrashTypes = trashTypes; }
     }
 }

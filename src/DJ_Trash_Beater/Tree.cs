@@ -12,7 +12,7 @@ namespace DJ_Trash_Beater
     internal class Tree
     {
         public const float Scale = 1f;
-        public const int LCount = 5;
+        public const int LightCount = 5;
 
         /// <summary>
         /// 樹材質。
@@ -37,12 +37,12 @@ namespace DJ_Trash_Beater
         /// <summary>
         /// 各燈泡。
         /// </summary>
-        public Image[] Ls = new Image[LCount];
+        public Image[] Lights = new Image[LightCount];
 
         /// <summary>
         /// 燈泡與樹座標的相對位置。
         /// </summary>
-        public Vector2[] Lp = new Vector2[LCount];
+        public Vector2[] LightPositions = new Vector2[LightCount];
 
         /// <summary>
         /// 各個顏色主題的設定。
@@ -63,11 +63,11 @@ namespace DJ_Trash_Beater
         {
             this.Position = position;
             this.tree = tTree;
-            this.Lp[0] = new Vector2(70f, 120f);
-            this.Lp[1] = new Vector2(30f, 220f);
-            this.Lp[2] = new Vector2(-30f, 220f);
-            this.Lp[3] = new Vector2(-70f, 120f);
-            this.Lp[4] = new Vector2(0, 70f);
+            this.LightPositions[0] = new Vector2(70f, 120f);
+            this.LightPositions[1] = new Vector2(30f, 220f);
+            this.LightPositions[2] = new Vector2(-30f, 220f);
+            this.LightPositions[3] = new Vector2(-70f, 120f);
+            this.LightPositions[4] = new Vector2(0, 70f);
             this.Z = new Vector2(-0.05f, 0);
 
             // 存放各個主題的顏色。
@@ -96,9 +96,9 @@ namespace DJ_Trash_Beater
         public void Reset()
         {
             this.CurrentTheme = Genre.None;
-            for (int i = 0; i < LCount; i++)
+            for (int i = 0; i < LightCount; i++)
             {
-                this.Ls[i].Color = this.ColorThemes[this.CurrentTheme];
+                this.Lights[i].Color = this.ColorThemes[this.CurrentTheme];
             }
         }
 
@@ -111,10 +111,10 @@ namespace DJ_Trash_Beater
         public void Update(World world, Vector2 v1, Vector2 v2)
         {
             this.Position2 = (v2 - v1) * this.Z;
-            for (int i = 0; i < LCount; i++)
+            for (int i = 0; i < LightCount; i++)
             {
-                this.Ls[i].Update(world.FrameTime);
-                this.Ls[i].Color = Color.Lerp(this.Ls[i].Color, this.ColorThemes[this.CurrentTheme], 0.01f);
+                this.Lights[i].Update(world.FrameTime);
+                this.Lights[i].Color = Color.Lerp(this.Lights[i].Color, this.ColorThemes[this.CurrentTheme], 0.01f);
             }
         }
 
@@ -125,9 +125,9 @@ namespace DJ_Trash_Beater
         public void Draw(Camera camera)
         {
             camera.Draw(this.tree, this.Position + this.Position2, Align.Center, Color.White, 0f, Scale);
-            for (int i = 0; i < LCount; i++)
+            for (int i = 0; i < LightCount; i++)
             {
-                this.Ls[i].Draw(camera, this.Position + this.Lp[i] + this.Position2);
+                this.Lights[i].Draw(camera, this.Position + this.LightPositions[i] + this.Position2);
             }
         }
     }
