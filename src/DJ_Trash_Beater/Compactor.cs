@@ -44,8 +44,7 @@ namespace DJ_Trash_Beater {
             pe.Particle.StartAlphaFade = 4;
             pe.Particle.AlphaFadeSpeed = 2;
 
-            Texture2D energy_texture = TM.Load("Recycle/Compactor/energy.png");
-            Image energy = new Image(energy_texture);
+            Image energy = new Image(TM.Load("Recycle/Compactor/energy.png"));
 
             CompactorList[0] = new Compactor(TrashType.Glass, new Vector2(-560, -325), new Image(TM.Load("Recycle/Compactor/glass.png")), energy.Clone(), new Image(TM.Load("Recycle/Compactor/glass_cover.png")), 1, 200, pe, wallCollection);
             CompactorList[0].Logo.AddAnimation("Full", 0, 0, 80, 80, 1, 0);

@@ -346,10 +346,10 @@ namespace DJ_Trash_Beater
             ltbMusic_Play = new Listbox(SmallFont, 730, 20, 510, 29, 20, new int[] { 270, 120, 70 },
                 TM.G("TitleBack1"),TM.G("ListBack1"),
                 TM.G("ItemBack1"),TM.G("ItemHover1"),TM.G("ItemSelected1"));
-            ltbMusic_Music.ColumnTitles[(0)] = ltbMusic_Play.ColumnTitles[(0)] = "Title";
-            ltbMusic_Music.ColumnTitles[(1)] = ltbMusic_Play.ColumnTitles[(1)] = "Artist";
-            ltbMusic_Music.ColumnTitles[(2)] = ltbMusic_Play.ColumnTitles[(2)] = "Genre";
-            ltbMusic_Music.ColumnTitles[(3)] = ltbMusic_Play.ColumnTitles[(3)] = "Time";
+            ltbMusic_Music.ColumnTitles[0] = ltbMusic_Play.ColumnTitles[0] = "Title";
+            ltbMusic_Music.ColumnTitles[1] = ltbMusic_Play.ColumnTitles[1] = "Artist";
+            ltbMusic_Music.ColumnTitles[2] = ltbMusic_Play.ColumnTitles[2] = "Genre";
+            ltbMusic_Music.ColumnTitles[3] = ltbMusic_Play.ColumnTitles[3] = "Time";
             ltbMusic_Music.AllowOrder = true;
             sbMusic_Easy = new SelectButton("", null, 590, 380, TM.Load("gui/easy_off2"), TM.G("Button_Select"), TM.Load("gui/easy_on2"), Align.None);
             sbMusic_Medium = new SelectButton("", null, 590, 420, TM.Load("gui/medium_off2"), TM.G("Button_Select"), TM.Load("gui/medium_on2"), Align.None);
@@ -508,8 +508,8 @@ namespace DJ_Trash_Beater
             ltbPause_Play = new Listbox(SmallFont, PAUSELISTS_X, 400, 320, 10, 20, new int[] { 270 },
                 TM.G("TitleBack2"), TM.G("ListBack2"),
                 TM.G("ItemBack2"), TM.G("ItemHover1"), TM.G("ItemSelected2"));
-            ltbPause_Played.ColumnTitles[(0)] = ltbPause_Play.ColumnTitles[(0)] = "Title";
-            ltbPause_Played.ColumnTitles[(1)] = ltbPause_Play.ColumnTitles[(1)] = "Time";
+            ltbPause_Played.ColumnTitles[0] = ltbPause_Play.ColumnTitles[0] = "Title";
+            ltbPause_Played.ColumnTitles[1] = ltbPause_Play.ColumnTitles[1] = "Time";
             mbPause_MoveUp = new MenuButton("", null, PAUSELISTS_X, 640, TM.Load("gui/moveup_back"), TM.G("Button_Select"));
             mbPause_MoveDown = new MenuButton("", null, 1050, 640, TM.Load("gui/movedown_back"), TM.G("Button_Select"));
             mbPause_MoveUp.LockAllTabs = mbPause_MoveDown.LockAllTabs = true;
@@ -933,7 +933,7 @@ namespace DJ_Trash_Beater
                             Level++;
                             SetLevel();
                         }
-                        //*** Update™ sounds ***
+                        //*** Update sounds ***
                         if (GameMode != 1)
                         {
                             if (UC.CanBuyTree(3, Player.Money))
@@ -1028,7 +1028,7 @@ namespace DJ_Trash_Beater
                             MM.Stop();
                             MediaPlayer.Play(GameOverMusic);
                         }
-                        if (UC.PointNeed[(7)] == 0 && TrashCollection.Count == 0)
+                        if (UC.PointNeed[7] == 0 && TrashCollection.Count == 0)
                         {
                             End = End.Win;
                         }
@@ -1051,52 +1051,52 @@ namespace DJ_Trash_Beater
                         ShowCursor = true;
                         if ((Func.PointInRectangle(MouseControl.MouseV(), new Rectangle(0, 0, 140, Screen.Height)) && MouseControl.GetState(MouseButton.Mouse1) == State.WasUp) || Inputs.OnEvent("UpdateW"))
                         {
-                            if (Compactor.CompactorList[(0)].Health < 100)
+                            if (Compactor.CompactorList[0].Health < 100)
                             {
                                 Compactor.CompactorList[0].Repair();
                                 CompactorRepairMode = false;
 
-                                Player.Money -= UC.PointNeed[(0)];
-                                UC.PointNeed[(0)] += 10;
+                                Player.Money -= UC.PointNeed[0];
+                                UC.PointNeed[0] += 10;
 
                                 KeepBreak();
                             }
                         }
                         if ((Func.PointInRectangle(MouseControl.MouseV(), new Rectangle(150, 0, 150, Screen.Height))&& MouseControl.GetState(MouseButton.Mouse1) == State.WasUp) || Inputs.OnEvent("UpdateA"))
                         {
-                            if (Compactor.CompactorList[(1)].Health < 100)
+                            if (Compactor.CompactorList[1].Health < 100)
                             {
                                 Compactor.CompactorList[1].Repair();
                                 CompactorRepairMode = false;
 
-                                Player.Money -= UC.PointNeed[(0)];
-                                UC.PointNeed[(0)] += 10;
+                                Player.Money -= UC.PointNeed[0];
+                                UC.PointNeed[0] += 10;
 
                                 KeepBreak();
                             }
                         }
                         if ((Func.PointInRectangle(MouseControl.MouseV(), new Rectangle(Screen.Width - 140, 0, 140, Screen.Height))&& MouseControl.GetState(MouseButton.Mouse1) == State.WasUp) || Inputs.OnEvent("UpdateD"))
                         {
-                            if (Compactor.CompactorList[(2)].Health < 100)
+                            if (Compactor.CompactorList[2].Health < 100)
                             {
                                 Compactor.CompactorList[2].Repair();
                                 CompactorRepairMode = false;
 
-                                Player.Money -= UC.PointNeed[(0)];
-                                UC.PointNeed[(0)] += 10;
+                                Player.Money -= UC.PointNeed[0];
+                                UC.PointNeed[0] += 10;
 
                                 KeepBreak();
                             }
                         }
                         if ((Func.PointInRectangle(MouseControl.MouseV(), new Rectangle(Screen.Width - 300, 0, 150, Screen.Height))&& MouseControl.GetState(MouseButton.Mouse1) == State.WasUp) || Inputs.OnEvent("UpdateS"))
                         {
-                            if (Compactor.CompactorList[(3)].Health < 100)
+                            if (Compactor.CompactorList[3].Health < 100)
                             {
                                 Compactor.CompactorList[3].Repair();
                                 CompactorRepairMode = false;
 
                                 Player.Money -= UC.PointNeed[0];
-                                UC.PointNeed[(0)] += 10;
+                                UC.PointNeed[0] += 10;
 
                                 KeepBreak();
                             }
@@ -1121,10 +1121,10 @@ namespace DJ_Trash_Beater
                         case 1:// Repair compactors
                             if (UC.CanBuy(Player.Money))
                             {
-                                if (Compactor.CompactorList[(0)].Health < 100 ||
-                                    Compactor.CompactorList[(1)].Health < 100 ||
-                                    Compactor.CompactorList[(2)].Health < 100 ||
-                                    Compactor.CompactorList[(3)].Health < 100)
+                                if (Compactor.CompactorList[0].Health < 100 ||
+                                    Compactor.CompactorList[1].Health < 100 ||
+                                    Compactor.CompactorList[2].Health < 100 ||
+                                    Compactor.CompactorList[3].Health < 100)
                                 {
                                     CompactorRepairMode = true;
                                 }
@@ -1142,7 +1142,7 @@ namespace DJ_Trash_Beater
                             if (UC.CanBuy(Player.Money))
                             {
                                 Player.Money -= UC.NeedPoints;
-                                UC.PointNeed[(UC.ActiveUpdate - 1)] = 0;
+                                UC.PointNeed[UC.ActiveUpdate - 1] = 0;
                                 Player.UpdatePlow = true;
                                 Player.TrashFriction = 0;
 
@@ -1153,7 +1153,7 @@ namespace DJ_Trash_Beater
                             if (UC.CanBuy(Player.Money))
                             {
                                 Player.Money -= UC.NeedPoints;
-                                UC.PointNeed[(UC.ActiveUpdate - 1)] = 0;
+                                UC.PointNeed[UC.ActiveUpdate - 1] = 0;
                                 Player.UpdateHelmet = true;
                                 Player.MaxSanity *= 2;
                                 Player.Sanity *= 2;
@@ -1165,7 +1165,7 @@ namespace DJ_Trash_Beater
                             if (UC.CanBuy(Player.Money))
                             {
                                 Player.Money -= UC.NeedPoints;
-                                UC.PointNeed[(UC.ActiveUpdate - 1)] = 0;
+                                UC.PointNeed[UC.ActiveUpdate - 1] = 0;
                                 Player.Weapons.Add(Weapon.TheHand);
                                 Player.Weapon = Weapon.TheHand;
 
@@ -1185,7 +1185,7 @@ namespace DJ_Trash_Beater
                             if (UC.CanBuy(Player.Money))
                             {
                                 Player.Money -= UC.NeedPoints;
-                                UC.PointNeed[(UC.ActiveUpdate - 1)] = 0;
+                                UC.PointNeed[UC.ActiveUpdate - 1] = 0;
                                 Player.Speed *= 1.5f;
                                 Player.ActivateSpeed();
 
@@ -1196,7 +1196,7 @@ namespace DJ_Trash_Beater
                             if (UC.CanBuy(Player.Money))
                             {
                                 Player.Money -= UC.NeedPoints;
-                                UC.PointNeed[(UC.ActiveUpdate - 1)] = 0;
+                                UC.PointNeed[UC.ActiveUpdate - 1] = 0;
                                 Player.InfiniteGlovesPower = true;
                                 Player.UpdateSolar = true;
 
@@ -1207,7 +1207,7 @@ namespace DJ_Trash_Beater
                             if (UC.CanBuy(Player.Money))
                             {
                                 Player.Money -= UC.NeedPoints;
-                                UC.PointNeed[(UC.ActiveUpdate - 1)] = 0;
+                                UC.PointNeed[UC.ActiveUpdate - 1] = 0;
                                 for (int i = 0; i < Compactor.CompactorCount; i++)
                                 {
                                     Compactor.CompactorList[i].TakeAllTrashTypes = true;
@@ -1372,13 +1372,12 @@ namespace DJ_Trash_Beater
                     {
                         if (GameMode == 2)
                         {
-                            int c = ltbMusic_Music.Count;
                             for (int i = ltbMusic_Play.Count; i < 5; i++)
                             {
                                 ltbMusic_Music.Value = Func.Clamp((int)(ltbMusic_Music.Count * Rand.NextDouble()), 0, ltbMusic_Music.Count - 1);
                                 AddToPlaylist();
                             }
-                            c = ltbMusic_Play.Count;
+                            int c = ltbMusic_Play.Count;
                             for (int i = 0; i < c - 5; i++)
                             {
                                 ltbMusic_Play.Value = 5;
@@ -1720,44 +1719,44 @@ namespace DJ_Trash_Beater
 
             if (CompactorRepairMode)
             {
-                if (Compactor.CompactorList[(0)].Health < 100)
+                if (Compactor.CompactorList[0].Health < 100)
                 {
                     Camera.Draw(UC.ButtonW, Compactor.CompactorList[0].Position + new Vector2(0, 300), Align.Center, Color.White);
                 }
-                if (Compactor.CompactorList[(1)].Health < 100)
+                if (Compactor.CompactorList[1].Health < 100)
                 {
                     Camera.Draw(UC.ButtonA, Compactor.CompactorList[1].Position + new Vector2(0, 200), Align.Center, Color.White);
                 }
-                if (Compactor.CompactorList[(2)].Health < 100)
+                if (Compactor.CompactorList[2].Health < 100)
                 {
                     Camera.Draw(UC.ButtonD, Compactor.CompactorList[2].Position + new Vector2(0, 300), Align.Center, Color.White);
                 }
-                if (Compactor.CompactorList[(3)].Health < 100)
+                if (Compactor.CompactorList[3].Health < 100)
                 {
                     Camera.Draw(UC.ButtonS, Compactor.CompactorList[3].Position + new Vector2(0, 200), Align.Center, Color.White);
                 }
-                if (Compactor.CompactorList[(0)].Health < 100)
+                if (Compactor.CompactorList[0].Health < 100)
                 {
                     if (Func.PointInRectangle(MouseControl.MouseV(), new Rectangle(0, 0, 140, Screen.Height)))
                     {
                         Func.Box(Screen, new Rectangle(0, 0, 140, Screen.Height), 0, new Color(0, 0, 0, 0.3f), true);
                     }
                 }
-                if (Compactor.CompactorList[(1)].Health < 100)
+                if (Compactor.CompactorList[1].Health < 100)
                 {
                     if (Func.PointInRectangle(MouseControl.MouseV(), new Rectangle(150, 0, 150, Screen.Height)))
                     {
                         Func.Box(Screen, new Rectangle(150, 0, 150, Screen.Height), 0, new Color(0, 0, 0, 0.3f), true);
                     }
                 }
-                if (Compactor.CompactorList[(3)].Health < 100)
+                if (Compactor.CompactorList[3].Health < 100)
                 {
                     if (Func.PointInRectangle(MouseControl.MouseV(), new Rectangle(Screen.Width - 300, 0, 150, Screen.Height)))
                     {
                         Func.Box(Screen, new Rectangle(Screen.Width - 300, 0, 150, Screen.Height), 0, new Color(0, 0, 0, 0.3f), true);
                     }
                 }
-                if (Compactor.CompactorList[(2)].Health < 100)
+                if (Compactor.CompactorList[2].Health < 100)
                 {
                     if (Func.PointInRectangle(MouseControl.MouseV(), new Rectangle(Screen.Width - 140, 0, 140, Screen.Height)))
                     {

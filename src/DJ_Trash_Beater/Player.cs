@@ -641,7 +641,7 @@ namespace DJ_Trash_Beater
 		{
 			ComboTimer = ComboTime;
 			Combo++;
-			MaxCombo = (int)Math.Max(MaxCombo, Combo);
+			MaxCombo = Math.Max(MaxCombo, Combo);
 		}
 
 		public void ResetCombo()
@@ -654,7 +654,7 @@ namespace DJ_Trash_Beater
 		{
 			Scores += scores;
 
-			MoneyCounter += (int)Math.Max(scores, 0);
+			MoneyCounter += Math.Max(scores, 0);
 			int g;
 			MoneyCounter = Func.WrapValue(MoneyCounter, 0, 50 - 1, out g);
 			Money += g;

@@ -9,7 +9,6 @@ namespace WELREVEL
 {
     internal static class Func
     {
-        #region xFunction, useXna
         //Public Methods
         #region CreatePixel
         /// <summary>
@@ -697,8 +696,6 @@ namespace WELREVEL
             return time;
         }
         #endregion TextFunctions
-        #endregion xFunction, useXna
-        #region Circular, useIO
         #region Angles
         public const double Rad45 = Math.PI / 4;
         public const double Rad90 = Math.PI / 2;
@@ -706,6 +703,5 @@ namespace WELREVEL
         public const double Rad270 = Math.PI + Math.PI / 2;
         public const double Rad360 = Math.PI * 2;
         #endregion Angles
-        #endregion Circular, useIO
     }
 }

@@ -86,10 +86,10 @@ namespace WELREVEL.Graphics
             Rotation += AutoRotate + (AutoRotateDispersion - (float)Rand.NextDouble() * (AutoRotateDispersion * 2));
             if (LifeTime != -10)
             {
-                LifeTime = (float)Math.Max(LifeTime - World.FrameTime, 0);
+                LifeTime = Math.Max(LifeTime - World.FrameTime, 0);
                 if (LifeTime <= StartAlphaFade && UseAlphaFade)
                 {
-                    fAlphaFade = (float)Math.Min(fAlphaFade + AlphaFadeSpeed * World.FrameTime, 1);
+                    fAlphaFade = Math.Min(fAlphaFade + AlphaFadeSpeed * World.FrameTime, 1);
                     if (Image != null)
                         Image.Color.A = (byte)(255 - (fAlphaFade * 255));
                     else if (TextImage != null)
@@ -97,7 +97,7 @@ namespace WELREVEL.Graphics
                 }
                 if (LifeTime <= StartScaleFade && UseScaleFade)
                 {
-                    fScaleFade = (float)Math.Min(fScaleFade + ScaleFadeSpeed * World.FrameTime, 1);
+                    fScaleFade = Math.Min(fScaleFade + ScaleFadeSpeed * World.FrameTime, 1);
                     Scale = 1 - fScaleFade;
                 }
             }

@@ -37,7 +37,7 @@ namespace WELREVEL.Graphics
         {
             get
             {
-                return new Vector2((float)Viewport.X, (float)Viewport.Y);
+                return new Vector2(Viewport.X, Viewport.Y);
             }
             set
             {
