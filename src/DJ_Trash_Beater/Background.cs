@@ -28,22 +28,22 @@ namespace DJ_Trash_Beater
     }
 
     /// <summary>
-    /// 提供對遊戲背景進行管理。
+    /// Manages the game's backgrounds.
     /// </summary>
     internal class BackgroundControl
     {
         /// <summary>
-        /// 目標座標。
+        /// Target position.
         /// </summary>
         public Vector2 Point1;
 
         /// <summary>
-        /// 百分比。
+        /// How far the change to the next background has come, from 0 to 1.
         /// </summary>
         public float Alpha;
 
         /// <summary>
-        /// 顏色改變的速度。
+        /// Speed of the color change.
         /// </summary>
         public float ChangeSpeed;
 
@@ -61,89 +61,89 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 背景清單。
+        /// The backgrounds.
         /// </summary>
         public System.Collections.Generic.Dictionary<string, Background> BackgroundList = new System.Collections.Generic.Dictionary<string, Background>();
 
         /// <summary>
-        /// 來源座標。
+        /// Source position.
         /// </summary>
         public Vector2 Point2 = default(Vector2);
 
         /// <summary>
-        /// 目前正在使用的種類。
+        /// The kind in use now.
         /// </summary>
         public string Current = "";
 
         /// <summary>
-        /// 下一個將會使用的種類。
+        /// The kind to use next.
         /// </summary>
         public string Next = "";
 
         /// <summary>
-        /// 使用指定的座標建構一個遊戲背景管理器。
+        /// Creates a background manager with the given target position.
         /// </summary>
-        /// <param name="point1">目標座標。</param>
+        /// <param name="point1">Target position.</param>
         public BackgroundControl(Vector2 point1)
         {
             this.Point1 = point1;
         }
 
         /// <summary>
-        /// 新增一個遊戲背景。
+        /// Adds a background.
         /// </summary>
-        /// <param name="name">背景名稱。</param>
-        /// <param name="texture">材質。</param>
-        /// <param name="rectangle">框架。</param>
-        /// <param name="z">攝影機比率。</param>
+        /// <param name="name">Name of the background.</param>
+        /// <param name="texture">Texture.</param>
+        /// <param name="rectangle">Rectangle.</param>
+        /// <param name="z">Parallax ratio to the camera.</param>
         public void AddBackground(string name, Texture2D texture, Rectangle rectangle, Vector2 z)
         {
             this.BackgroundList.Add(name, new Background(texture, rectangle, z, Color.White));
         }
 
         /// <summary>
-        /// 新增一個遊戲背景。
+        /// Adds a background.
         /// </summary>
-        /// <param name="name">背景名稱。</param>
-        /// <param name="texture">材質。</param>
-        /// <param name="position">座標。</param>
-        /// <param name="z">攝影機比率。</param>
+        /// <param name="name">Name of the background.</param>
+        /// <param name="texture">Texture.</param>
+        /// <param name="position">Position.</param>
+        /// <param name="z">Parallax ratio to the camera.</param>
         public void AddBackground(string name, Texture2D texture, Vector2 position, Vector2 z)
         {
             this.BackgroundList.Add(name, new Background(texture, new Rectangle((int)position.X, (int)position.Y, texture.Width, texture.Height), z, Color.White));
         }
 
         /// <summary>
-        /// 新增一個遊戲背景。
+        /// Adds a background.
         /// </summary>
-        /// <param name="name">背景名稱。</param>
-        /// <param name="texture">材質。</param>
-        /// <param name="rectangle">框架。</param>
-        /// <param name="z">攝影機比率。</param>
-        /// <param name="color">顏色。</param>
+        /// <param name="name">Name of the background.</param>
+        /// <param name="texture">Texture.</param>
+        /// <param name="rectangle">Rectangle.</param>
+        /// <param name="z">Parallax ratio to the camera.</param>
+        /// <param name="color">The color.</param>
         public void AddBackground(string name, Texture2D texture, Rectangle rectangle, Vector2 z, Color color)
         {
             this.BackgroundList.Add(name, new Background(texture, rectangle, z, color));
         }
 
         /// <summary>
-        /// 新增一個遊戲背景。
+        /// Adds a background.
         /// </summary>
-        /// <param name="name">背景名稱。</param>
-        /// <param name="texture">材質。</param>
-        /// <param name="position">座標。</param>
-        /// <param name="z">攝影機比率。</param>
-        /// <param name="color">顏色。</param>
+        /// <param name="name">Name of the background.</param>
+        /// <param name="texture">Texture.</param>
+        /// <param name="position">Position.</param>
+        /// <param name="z">Parallax ratio to the camera.</param>
+        /// <param name="color">The color.</param>
         public void AddBackground(string name, Texture2D texture, Vector2 position, Vector2 z, Color color)
         {
             this.BackgroundList.Add(name, new Background(texture, new Rectangle((int)position.X, (int)position.Y, texture.Width, texture.Height), z, color));
         }
 
         /// <summary>
-        /// 切換背景種類。
+        /// Changes the background kind.
         /// </summary>
-        /// <param name="next">下一個將會使用的種類。</param>
-        /// <param name="changeSpeed">顏色改變的速度。</param>
+        /// <param name="next">The kind to use next.</param>
+        /// <param name="changeSpeed">Speed of the color change.</param>
         public void Change(string next, float changeSpeed)
         {
             this.Alpha = 0f;
@@ -152,7 +152,7 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 重設。
+        /// Resets.
         /// </summary>
         public void Reset()
         {
@@ -173,9 +173,9 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 依照時間更新目前的背景。
+        /// Updates the current background over time.
         /// </summary>
-        /// <param name="world">遊戲世界。</param>
+        /// <param name="world">The game world.</param>
         public void Update(World world)
         {
             if (this.Current == this.Next)
@@ -202,9 +202,9 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 繪製遊戲背景。
+        /// Draws the backgrounds.
         /// </summary>
-        /// <param name="camera">要繪製的攝影機。</param>
+        /// <param name="camera">The camera to draw with.</param>
         public void Draw(Camera camera)
         {
             foreach (var x in this.BackgroundList)

@@ -22,43 +22,43 @@ namespace DJ_Trash_Beater
     }
 
     /// <summary>
-    /// 提供一個可以繪製雲朵的工具。
+    /// Draws the clouds.
     /// </summary>
     internal class Clouds
     {
         /// <summary>
-        /// 繪圖比例。
+        /// Drawing scale.
         /// </summary>
         public const float Scale = 0.5f;
         private const byte ShowSpeed = 2;
 
         /// <summary>
-        /// 雲材質。
+        /// Cloud texture.
         /// </summary>
         public Texture2D tCloud;
 
         /// <summary>
-        /// 雲清單。
+        /// The clouds.
         /// </summary>
         public System.Collections.Generic.List<Cloud> CloudList = new System.Collections.Generic.List<Cloud>();
 
         /// <summary>
-        /// 隨機類別。
+        /// Random generator.
         /// </summary>
         public System.Random Rand = new System.Random();
 
         /// <summary>
-        /// 整體顏色。
+        /// Overall color.
         /// </summary>
         public Color OverAllColor = Color.White;
 
         /// <summary>
-        /// 判斷是否顯示。
+        /// Whether they are shown.
         /// </summary>
         public bool Show = true;
 
         /// <summary>
-        /// 建構一個顯示雲的工具。
+        /// Creates the clouds.
         /// </summary>
         public Clouds()
         {
@@ -66,7 +66,7 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 重設。
+        /// Resets.
         /// </summary>
         public void Reset()
         {
@@ -74,10 +74,10 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 更新資料。
+        /// Updates.
         /// </summary>
-        /// <param name="world">遊戲世界。</param>
-        /// <param name="camera">要繪製的攝影機。</param>
+        /// <param name="world">The game world.</param>
+        /// <param name="camera">The camera to draw with.</param>
         public void Update(World world, Camera camera)
         {
             if (this.Rand.NextDouble() < 0.005)
@@ -108,9 +108,9 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 繪製雲朵。
+        /// Draws the clouds.
         /// </summary>
-        /// <param name="camera">要繪製的攝影機。</param>
+        /// <param name="camera">The camera to draw with.</param>
         public void Draw(Camera camera)
         {
             foreach (var cloud in this.CloudList)

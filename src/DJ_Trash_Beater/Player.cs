@@ -13,14 +13,14 @@ namespace DJ_Trash_Beater
 {
 	class Player
 	{
-		#region Оружие
+		#region Weapon
 
-		#region Определения
+		#region Definitions
 
 		private const float Scale = 0.6f;
 
 		/// <summary>
-		/// Центр цели
+		/// Target center
 		/// </summary>
 		private const float TargetCenterX = -15.000001F;
 		private const float TargetCenterY = 51.000004F;
@@ -28,7 +28,7 @@ namespace DJ_Trash_Beater
 		private const float fFriction = 0.8F;
 		private const float fWeight = 2;
 		/// <summary>
-		/// Длинна пути, ограничивающего вдрайвера
+		/// Limit of the track the player drives on
 		/// </summary>
 		public const int iXLimit = 380;
 		private const int iWidth = 150;
@@ -39,38 +39,38 @@ namespace DJ_Trash_Beater
 
 		public int TheHandMaxEnergy = 10;
 		/// <summary>
-		/// Максимальный уровень захвата
+		/// Height the super grab lifts the trash to
 		/// </summary>
 		public const int TheHandTrashLevel = 300;
 
 		/// <summary>
-		/// Время на использование перчатки
+		/// Gloves energy used per second of super grab
 		/// </summary>
 		public const float TheHandTime = 2F;
 
 		/// <summary>
-		/// Вязкость мусора
+		/// How much trash slows the player down
 		/// </summary>
 		public const float DefaultTrashFriction = 0.25F;
 
 		/// <summary>
-		/// Количество раундов без случаев тошноты
+		/// Full sanity
 		/// </summary>
 		public const int FullSanity = 2;
 
-		#region Направление
+		#region Direction
 
 		private const float TargetAngleUpLimit = 1.4707963F;
 		private const float TargetAngleDownLimit = -0.77079636F;
 
 		/// <summary>
-		/// Координаты сенсорных сфер
+		/// Target center relative to the player
 		/// </summary>
 		private Vector2 v2TargetCenterPosition = new Vector2(TargetCenterX, TargetCenterY);
 		#endregion
-		#region Координаты
+		#region Coordinates
 
-		#region Игрок
+		#region Player
 
 		/// <summary>
 		/// Rotation point of player body
@@ -86,7 +86,7 @@ namespace DJ_Trash_Beater
 		#endregion
 		#endregion
 		/// <summary>
-		/// Скорость на перезарядку перчатки
+		/// Gloves energy, charged by moving
 		/// </summary>
 		public float TheHandEnergy = 0;
 
@@ -95,55 +95,55 @@ namespace DJ_Trash_Beater
 		public float Speed = DefaulSpeed;
 
 		/// <summary>
-		/// Позиция игрока
+		/// Player position
 		/// </summary>
 		public Vector2 Position = new Vector2(0, -280);
 		/// <summary>
-		/// Скорость перемещения
+		/// Movement velocity
 		/// </summary>
 		public Vector2 Velocity = Vector2.Zero;
 
 		private bool bInAir = true;
 
 		/// <summary>
-		/// Дистанция на которой находится цель
+		/// Distance of the target
 		/// </summary>
 		public float TargetDistance = 200;
 
 		/// <summary>
-		/// Очки сумасшествия
+		/// Sanity points
 		/// </summary>
 		public int Sanity = DefaultSanity;
 
 		/// <summary>
-		/// Максимальный уровень сумасшествия
+		/// Maximum sanity
 		/// </summary>
 		public int MaxSanity = DefaultSanity;
 
 		/// <summary>
-		/// Энергия оружия
+		/// Weapon energy
 		/// </summary>
 		public float Energy = 100;
 
 		public bool UpdatePlow = false, UpdateHelmet = false, UpdateSolar = false;
 
 		private Texture2D Plow, Helmet, Solar;
-		#region Угол курсора
+		#region Cursor angle
 		/// <summary>
-		/// Угол курсора относительно игрока
+		/// Cursor angle relative to the player
 		/// </summary>
 		public float Angle;
 		#endregion
 		/// <summary>
-		/// Взятое оружие
+		/// Weapons taken
 		/// </summary>
 		public List<Weapon> Weapons = new List<Weapon>();
 		/// <summary>
-		/// Оружие в руках
+		/// Weapon in hand
 		/// </summary>
 		public Weapon Weapon = DJ_Trash_Beater.Weapon.Bat;
 		#endregion
-		#region Графика
+		#region Graphics
 
 		private SoundEffect ToBatChangeSound, ToGlovesChangeSound;
 
@@ -172,12 +172,12 @@ namespace DJ_Trash_Beater
 		public byte ControlType = 0;
 
 		/// <summary>
-		/// Угол цели (для клавиатуры)
+		/// Target angle (for the keyboard)
 		/// </summary>
 		public float TargetAngle = 0;
 
 		/// <summary>
-		/// Цель
+		/// Target
 		/// </summary>
 		public Vector2 Target;
 
@@ -220,14 +220,14 @@ namespace DJ_Trash_Beater
 		private bool bDisableDown = false;
 		public bool B1Hit = false;
 
-		#region Оружие
+		#region Weapon
 		/// <summary>
-		/// Перезарядка мусора после взаимодействия с тарелкой
+		/// How much trash slows the player down (0 with the plow)
 		/// </summary>
 		public static float TrashFriction = DefaultTrashFriction;
 
 		/// <summary>
-		/// Сектор поражения для Бейсбольной биты
+		/// Hit sector of the weapon
 		/// </summary>
 		public float Sector
 		{
@@ -251,7 +251,7 @@ namespace DJ_Trash_Beater
 		}
 
 		/// <summary>
-		/// Минимальная дистанция ударов
+		/// Minimum hit distance
 		/// </summary>
 		public int MinRange
 		{
@@ -275,7 +275,7 @@ namespace DJ_Trash_Beater
 		}
 
 		/// <summary>
-		/// Максимальная дистанция ударов
+		/// Maximum hit distance
 		/// </summary>
 		public int MaxRange
 		{
@@ -299,7 +299,7 @@ namespace DJ_Trash_Beater
 		}
 
 		/// <summary>
-		/// Сила удара (скорость отлетания)
+		/// Hit power (speed the trash flies off at)
 		/// </summary>
 		public float HitPower
 		{
@@ -323,7 +323,7 @@ namespace DJ_Trash_Beater
 		}
 
 		/// <summary>
-		/// Сила тяги к цели
+		/// Pull towards the target
 		/// </summary>
 		public int ThrustPower
 		{
@@ -346,9 +346,9 @@ namespace DJ_Trash_Beater
 			}
 		}
 
-		#region Геометрия
+		#region Geometry
 		/// <summary>
-		/// Угол сектора, в котором находится курсор, или 0, если такового нет
+		/// Section the cursor is in, or None if it is in none
 		/// </summary>
 		public TrashType AngleSection
 		{
@@ -369,7 +369,7 @@ namespace DJ_Trash_Beater
 		public bool CanChangeWeapon { get { return !TheHandActivated; } }
 		#endregion
 		/// <summary>
-		/// Мораль упала ниже нуля
+		/// Sanity has run out
 		/// </summary>
 		public bool NoMorale
 		{
@@ -378,7 +378,7 @@ namespace DJ_Trash_Beater
 
 		#region TargetCenter
 		/// <summary>
-		/// Центр начала линии прицела
+		/// Start of the aiming line
 		/// </summary>
 		public Vector2 TargetCenter
 		{
@@ -395,7 +395,7 @@ namespace DJ_Trash_Beater
 
 		#region sDirection
 		/// <summary>
-		/// Направление игрока в текстовом формате
+		/// Player direction as text
 		/// </summary>
 		public string sDirection
 		{
@@ -411,13 +411,13 @@ namespace DJ_Trash_Beater
 		#endregion
 
 		/// <summary>
-		/// Направление игрока
+		/// Player direction
 		/// <para>-1 - Left</para>
 		/// <para> 1 - Right</para>
 		/// </summary>
 		public int Direction = 1;
 
-		#region Анимации
+		#region Animations
 
 		public bool IsHitting
 		{
@@ -430,9 +430,9 @@ namespace DJ_Trash_Beater
 
 		public Player(SpriteFont font, ParticleControl particleControl, ParticleControl particleControl2, ParticleControl backParticleControl)
 		{
-			#region Графика
+			#region Graphics
 
-			#region Костюмы
+			#region Outfits
 			Plow = TM.Load("player/plow");
 			Helmet = TM.Load("player/helmet");
 			Solar = TM.Load("player/solar");
@@ -473,7 +473,7 @@ namespace DJ_Trash_Beater
 			BangEmitter.AddParticle(new Particle(new Image("Player/Effect/Effect1_", ".png", 1, 0, 5, 0.1F), Vector2.Zero, Vector2.Zero, 0.5F, Vector2.Zero));
 			BangEmitter.AddParticle(new Particle(new Image("Player/Effect/Effect2_", ".png", 1, 0, 5, 0.1F), Vector2.Zero, Vector2.Zero, 0.5F, Vector2.Zero));
 			#endregion
-			#region Оружие (доп.)
+			#region Weapons (more)
 
 			ToBatChangeSound = SoundManager.Load("Choose_bat");
 			ToGlovesChangeSound = SoundManager.Load("Choose_glove");
@@ -484,9 +484,9 @@ namespace DJ_Trash_Beater
 
 			Reset();
 
-			#region Ввод
+			#region Input
 
-			#region Управление
+			#region Controls
 			Inputs.AddEvent("TargetLeft", Keys.Left, State.Down);
 			Inputs.AddEvent("TargetLeft", Buttons.DPadLeft, State.Down);
 
@@ -536,12 +536,12 @@ namespace DJ_Trash_Beater
 			#endregion
 		}
 
-		#region Определения
-		#region Геометрия
+		#region Definitions
+		#region Geometry
 		/// <summary>
-		/// Возвращает угол нормального положения курсора для данного сектора
+		/// Returns the cursor's normal angle for the given section
 		/// </summary>
-		/// <param name="trashType">Сектор: TrashType.Bio, TrashType.Glass, TrashType.Metal, TrashType.Problem, TrashType.Empty</param>
+		/// <param name="trashType">Section: TrashType.Bio, TrashType.Glass, TrashType.Metal, TrashType.Problem, TrashType.Empty</param>
 		/// <returns></returns>
 		public float SectionAngle()
 		{
@@ -561,9 +561,9 @@ namespace DJ_Trash_Beater
 		}
 
 		/// <summary>
-		/// Возвращает радиус (по углу) сектора, в котором находится цель
+		/// Returns the angular range of the given section
 		/// </summary>
-		/// <param name="trashType">Сектор: TrashType.Bio, TrashType.Glass, TrashType.Metal, TrashType.Problem, TrashType.Empty</param>
+		/// <param name="trashType">Section: TrashType.Bio, TrashType.Glass, TrashType.Metal, TrashType.Problem, TrashType.Empty</param>
 		/// <returns></returns>
 		public float SectionRange()
 		{
@@ -583,7 +583,7 @@ namespace DJ_Trash_Beater
 		}
 		#endregion
 
-		#region Графика
+		#region Graphics
 		public void ActivateSpeed()
 		{
 			iBigWheel.CurrentAnimationName = "S";
@@ -592,7 +592,7 @@ namespace DJ_Trash_Beater
 		#endregion
 
 		/// <summary>
-		/// Сброс
+		/// Reset
 		/// </summary>
 		public void Reset()
 		{
@@ -636,7 +636,7 @@ namespace DJ_Trash_Beater
 			UpdateSolar = false;
 		}
 
-		#region Очки
+		#region Scores
 		public void AddCombo()
 		{
 			ComboTimer = ComboTime;
@@ -678,9 +678,9 @@ namespace DJ_Trash_Beater
 		}
 
 		/// <summary>
-		/// Сменить оружие
+		/// Change weapon
 		/// </summary>
-		/// <param name="by">-1 => назад, 1 => вперёд</param>
+		/// <param name="by">-1 => back, 1 => forward</param>
 		public void ChangeWeapon(int by)
 		{
 			if (CanChangeWeapon)
@@ -707,7 +707,7 @@ namespace DJ_Trash_Beater
 		}
 
 		/// <summary>
-		/// Прыжок вверх
+		/// Jump up
 		/// </summary>
 		/// <param name="power"></param>
 		public void Jump(float power)
@@ -718,7 +718,7 @@ namespace DJ_Trash_Beater
 		}
 
 		/// <summary>
-		/// Движение
+		/// Move
 		/// </summary>
 		/// <param name="speed"></param>
 		public void Move(float speed)
@@ -733,7 +733,7 @@ namespace DJ_Trash_Beater
 					TheHandEnergy = Math.Min(TheHandEnergy + (Math.Abs(speed) / 10000), TheHandMaxEnergy);
 				}
 			#endregion
-			#region Пыль игрока
+			#region Player dust
 			if (speed == 0)
 			{
 				SmokeParticleE.Active = false;
@@ -745,7 +745,7 @@ namespace DJ_Trash_Beater
 		}
 
 		/// <summary>
-		/// Вызывает взрыв
+		/// Makes a bang
 		/// </summary>
 		/// <param name="position"></param>
 		public void MakeBang(Vector2 position)
@@ -759,10 +759,10 @@ namespace DJ_Trash_Beater
 		}
 
 		/// <summary>
-		/// Удар
+		/// Hit
 		/// </summary>
-		/// <param name="B1Down">Кнопка основной атаки</param>
-		/// <param name="B2Down">Кнопка дополнительной атаки</param>
+		/// <param name="B1Down">Primary attack button</param>
+		/// <param name="B2Down">Secondary attack button</param>
 		public void Hit(bool B1Down, bool B2Down)
 		{
 			HitSecondary = false;
@@ -799,7 +799,7 @@ namespace DJ_Trash_Beater
 				B2Up = true;
 			}
 
-			#region Бросить мусор
+			#region Throw the trash
 			if (Trash != null)
 			{
 				if (B2Hit)
@@ -811,7 +811,7 @@ namespace DJ_Trash_Beater
 				}
 				else if (B1Hit) // click
 				{
-					// отпустить мусор
+					// release the trash
 					Trash.Velocity = WELREVEL.Func.Vector(-Angle, HitPower);
 					Trash = null;
 					bDisableDown = true;
@@ -829,12 +829,12 @@ namespace DJ_Trash_Beater
 			}
 			#endregion
 
-			#region Основная атака
+			#region Primary attack
 			if (B1Down)
 			{
 				switch (Weapon)
 				{
-					case DJ_Trash_Beater.Weapon.Bat: // бита
+					case DJ_Trash_Beater.Weapon.Bat: // bat
 						{
 							if (fHitting == 0)
 								if (Energy > 0)
@@ -847,14 +847,14 @@ namespace DJ_Trash_Beater
 						}
 						break;
 
-					case DJ_Trash_Beater.Weapon.Blower: // фен
+					case DJ_Trash_Beater.Weapon.Blower: // blower
 						{
 							fHitting = 1;
 							Hitted = false;
 						}
 						break;
 
-					case DJ_Trash_Beater.Weapon.GravityGun: // гравитационная пушка
+					case DJ_Trash_Beater.Weapon.GravityGun: // gravity gun
 						{
 							if (fHitting == 0)
 								fHitting = 5;
@@ -896,7 +896,7 @@ namespace DJ_Trash_Beater
 			}
 			#endregion
 
-			#region Дополнительная атака
+			#region Secondary attack
 			else if (B2Down)
 			{
 				switch (Weapon)
@@ -909,7 +909,7 @@ namespace DJ_Trash_Beater
 
 					case DJ_Trash_Beater.Weapon.TheHand:
 						{
-							// Активация супер-захвата
+							// Activate the super grab
 							if (!TheHandActivation)
 								if (TheHandEnergy >= TheHandMaxEnergy)
 									TheHandActivation = true;
@@ -921,21 +921,21 @@ namespace DJ_Trash_Beater
 		}
 
 		/// <summary>
-		/// Обновляет все ввод с любых устройств
+		/// Updates the input from all devices
 		/// </summary>
 		private void UpdateControls()
 		{
 			switch (ControlType)
 			{
-				case 0: // следует за курсором
+				case 0: // follows the cursor
 					{
 						Target = Inputs.PointerInWorld;
 					}
 					break;
 
-				case 1: // управление прога клавиатурой
+				case 1: // aim with the keyboard
 					{
-						#region Направление
+						#region Direction
 						// playerDirection
 						if (Inputs.OnEvent("TargetLeft") || GamePadControl.CurrentState.ThumbSticks.Right.X < -0.4F)
 						{
@@ -954,15 +954,15 @@ namespace DJ_Trash_Beater
 					}
 					break;
 
-				case 2: // управление индикатора клавиатурой
+				case 2: // choose the destination with the keyboard
 					{
 						float ThumbX = GamePadControl.CurrentState.ThumbSticks.Right.X, ThumbY = GamePadControl.CurrentState.ThumbSticks.Right.Y;
-						#region Направление
+						#region Direction
 						if (Inputs.OnEvent("TargetLeft") || ThumbX < 0)
 						{
 							Direction = -1;
 
-							#region Перемещение по исключительному пути
+							#region Switch to the section on the other side
 							if (TargetAngle == SectionAngle(TrashType.Bio))
 							{
 								TargetAngle = SectionAngle(TrashType.Metal);
@@ -977,7 +977,7 @@ namespace DJ_Trash_Beater
 						{
 							Direction = 1;
 
-							#region Перемещение по исключительному пути
+							#region Switch to the section on the other side
 							if (TargetAngle == SectionAngle(TrashType.Metal))
 							{
 								TargetAngle = SectionAngle(TrashType.Bio);
@@ -1023,7 +1023,7 @@ namespace DJ_Trash_Beater
 					}
 					break;
 
-				case 3: // управление индикатора нумпадом
+				case 3: // choose the destination with the numpad
 					{
 						if (Inputs.OnEvent("Section1")) { Direction = -1; TargetAngle = SectionAngle(TrashType.Metal); }
 						else if (Inputs.OnEvent("Section2")) { Direction = -1; TargetAngle = SectionAngle(TrashType.Glass); }
@@ -1036,7 +1036,7 @@ namespace DJ_Trash_Beater
 			Move((Inputs.OnEventInt("MoveRight") - Inputs.OnEventInt("MoveLeft") + GamePadControl.CurrentState.ThumbSticks.Left.X) * Speed);
 			Hit(Inputs.OnEvent("HitB1"), Inputs.OnEvent("HitB2"));
 
-			#region Оружие
+			#region Weapon
 			if (Inputs.OnEvent("W_Bat"))
 			{
 				if (Weapon != DJ_Trash_Beater.Weapon.Bat)
@@ -1098,16 +1098,16 @@ namespace DJ_Trash_Beater
 			if (ComboTimer <= 0)
 				ResetCombo();
 
-			#region Направление
+			#region Direction
 			if (Target.X < Position.X)
 				Direction = -1;
 			else
 				Direction = 1;
 			#endregion
-			#region Гравитация
+			#region Gravity
 			if (bInAir) Velocity.Y += -1000 * world.FrameTime;
 			#endregion
-			#region Перемещение
+			#region Movement
 			OldPosition = Position;
 			Position.X = Math.Min(Math.Max(Position.X + Velocity.X * world.FrameTime, -iXLimit + iWidth / 2), iXLimit - iWidth / 2);
 			Position.Y += Velocity.Y * world.FrameTime;
@@ -1122,23 +1122,23 @@ namespace DJ_Trash_Beater
 				bInAir = true;
 			}
 			#endregion
-			#region Колёса
+			#region Wheels
 			BigWheelRotation += Velocity.X / 1200;
 			SmallWheelRotation += (Position.X - OldPosition.X) / 12;
 			#endregion
-			#region Сопротивление воздуха
+			#region Air resistance
 			Velocity.X *= fFriction;
 			if (Math.Abs(Velocity.X) < 1)
 				Velocity.X = 0;
 			#endregion
-			#region Направление взгляда
+			#region Facing
 			Angle = (float)Func.Angle(TargetCenter, Target);
 			if (fHitting == 0)
 			{
 				HitHandRotation = Angle + Direction + (float)(Direction == -1 ? Math.PI : 0);
 			}
 			#endregion
-			#region Захваченный мусор
+			#region Grabbed trash
 			if (Trash != null)
 			{
 				Trash.Position = TargetCenter + Func.Vector(-Angle, MinRange);
@@ -1148,19 +1148,19 @@ namespace DJ_Trash_Beater
 				}
 			}
 			#endregion
-			#region Атака
+			#region Attack
 			if (fHitting == 0)
 			{
 				bHit = false;
 				Hitted = false;
 
-				#region Обновление энергии оружия
+				#region Weapon energy recovery
 				Energy = Math.Min(Energy + world.FrameTime * 10, 100);
 				#endregion
 			}
 			else
 			{
-				#region Расчёт урона
+				#region Whether the hit strikes
 				if (Weapon == DJ_Trash_Beater.Weapon.Bat)
 				{
 					if (fHitting > 0 && !Hitted)
@@ -1184,10 +1184,10 @@ namespace DJ_Trash_Beater
 					}
 				}
 				#endregion
-				#region Изгиб оружия после имульса
+				#region Weapon swing after the hit
 				HitHandRotation += 0.4F * Direction;
 				#endregion
-				#region Обновление таймера фени
+				#region Hit timer update
 				if (Weapon == DJ_Trash_Beater.Weapon.GravityGun)
 				{
 					if (fHitting <= 5)
@@ -1202,9 +1202,9 @@ namespace DJ_Trash_Beater
 				#endregion
 			}
 			#endregion
-			#region Шлейф
+			#region Trail
 
-			#region Пыль
+			#region Dust
 			SmokeParticleE.Position = Position - new Vector2(0, 32);
 			#endregion
 			SmokeParticleE.Update(world);
@@ -1214,15 +1214,15 @@ namespace DJ_Trash_Beater
 
 		public void Draw(Camera sB)
 		{
-			#region Отрисовка
+			#region Drawing
 			if (Direction == 1)
 			{
-				#region Анимация
+				#region Animation
 				iHitHand.Draw(sB, Position + new Vector2(TargetCenterX, TargetCenterY), Color.White, HitHandRotation, Scale);
 				iStrut.Draw(sB, Position + new Vector2(StrutX, StrutY), Color.White, 0, Scale);
 				iMain.Draw(sB, Position + new Vector2(MainX, MainY), Color.White, 0, Scale);
 
-				#region Костюмы
+				#region Outfits
 				if (UpdatePlow)
 				{
 					sB.Draw(Plow, this.Position + new Vector2(60F, -10), WELREVEL.Align.Center, null, Color.White, 0F, Scale,
@@ -1247,12 +1247,12 @@ namespace DJ_Trash_Beater
 			}
 			else
 			{
-				#region Анимация
+				#region Animation
 				iHitHand.Draw(sB, Position + new Vector2(-TargetCenterX, TargetCenterY), Color.White, HitHandRotation, Scale, SpriteEffects.FlipHorizontally);
 				iStrut.Draw(sB, Position + new Vector2(-StrutX, StrutY), Color.White, 0, Scale, SpriteEffects.FlipHorizontally);
 				iMain.Draw(sB, Position + new Vector2(-MainX, MainY), Color.White, 0, Scale, SpriteEffects.FlipHorizontally);
 
-				#region Костюмы
+				#region Outfits
 				if (UpdatePlow)
 				{
 					sB.Draw(Plow, this.Position + new Vector2(-60F, -10), WELREVEL.Align.Center, null, Color.White, 0F, Scale,

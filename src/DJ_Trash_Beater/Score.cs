@@ -4,72 +4,72 @@ namespace DJ_Trash_Beater
     using System.Collections.Generic;
 
     /// <summary>
-    /// 玩家紀錄(?)。
+    /// A player's score entry.
     /// </summary>
     internal class Score
     {
         /// <summary>
-        /// 玩家玩家名稱。
+        /// Player name.
         /// </summary>
         public string Name;
 
         /// <summary>
-        /// 玩家遊玩時間。
+        /// Date played.
         /// </summary>
         public DateTime Date;
 
         /// <summary>
-        /// 玩家玩家分數。
+        /// Player scores.
         /// </summary>
         public int Scores;
 
         /// <summary>
-        /// 曲目清單。
+        /// The songs.
         /// </summary>
         public List<string> Musics = new List<string>();
 
         /// <summary>
-        /// 曲目總數。
+        /// Number of songs.
         /// </summary>
         public int SongCount;
 
         /// <summary>
-        /// 遊戲難度。
+        /// Difficulty.
         /// </summary>
         public Difficulty Difficulty;
 
         /// <summary>
-        /// 遊戲模式。
+        /// Game mode.
         /// </summary>
         public byte GameMode;
 
         /// <summary>
-        /// 遊戲結束原因。
+        /// Why the game ended.
         /// </summary>
         public End EndReason;
 
         /// <summary>
-        /// 最大連擊數。
+        /// Maximum combo.
         /// </summary>
         public int MaxCombo;
 
         /// <summary>
-        /// 遊玩時間。
+        /// Play time.
         /// </summary>
         public TimeSpan PlayTime;
 
         /// <summary>
-        /// 使用指定的玩家資料產生一個玩家紀錄。
+        /// Creates a score entry from the given player data.
         /// </summary>
-        /// <param name="name">玩家名稱。</param>
-        /// <param name="date">遊戲日期。</param>
-        /// <param name="scores">玩家分數。</param>
-        /// <param name="difficulty">遊戲難度。</param>
-        /// <param name="gameMode">遊戲模式。</param>
-        /// <param name="endReason">結束原因。</param>
-        /// <param name="maxCombo">最大連擊數。</param>
-        /// <param name="playTime">遊玩時間。</param>
-        /// <param name="songs">曲目清單。</param>
+        /// <param name="name">Player name.</param>
+        /// <param name="date">Date played.</param>
+        /// <param name="scores">Player scores.</param>
+        /// <param name="difficulty">Difficulty.</param>
+        /// <param name="gameMode">Game mode.</param>
+        /// <param name="endReason">Why the game ended.</param>
+        /// <param name="maxCombo">Maximum combo.</param>
+        /// <param name="playTime">Play time.</param>
+        /// <param name="songs">The songs.</param>
         public Score(string name, DateTime date, int scores, Difficulty difficulty, byte gameMode, End endReason, int maxCombo, TimeSpan playTime, ref string[] songs)
         {
             this.Name = name;

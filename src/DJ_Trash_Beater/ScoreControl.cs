@@ -5,26 +5,26 @@ namespace DJ_Trash_Beater
     using System.IO;
 
     /// <summary>
-    /// 提供一個管理玩家紀錄的工具。
+    /// Keeps the score entries.
     /// </summary>
     internal class ScoreControl
     {
         private string FileName;
 
         /// <summary>
-        /// 最後名次。
+        /// Last rank.
         /// </summary>
         public int LastRank;
 
         /// <summary>
-        /// 紀錄清單。
+        /// The score entries.
         /// </summary>
         public List<Score> Scores = new List<Score>();
 
         /// <summary>
-        /// 使用指定的檔案建構一個紀錄管理器。
+        /// Creates a score keeper for the given file.
         /// </summary>
-        /// <param name="file">指定的檔案。</param>
+        /// <param name="file">The file.</param>
         public ScoreControl(string file)
         {
             this.FileName = file;
@@ -32,7 +32,7 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 載入紀錄。
+        /// Loads the scores.
         /// </summary>
         public void LoadScores()
         {
@@ -106,7 +106,7 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 儲存紀錄至紀錄檔。
+        /// Saves the scores to the file.
         /// </summary>
         public void SaveScores()
         {
@@ -129,16 +129,16 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 新增一個紀錄。
+        /// Adds a score entry.
         /// </summary>
-        /// <param name="name">玩家名稱。</param>
-        /// <param name="scores">玩家分數。</param>
-        /// <param name="difficulty">遊戲難度。</param>
-        /// <param name="gameMode">遊戲模式。</param>
-        /// <param name="endReason">結束原因。</param>
-        /// <param name="maxCombo">最大 Combo。</param>
-        /// <param name="playTime">遊玩時間。</param>
-        /// <param name="songs">曲目清單。</param>
+        /// <param name="name">Player name.</param>
+        /// <param name="scores">Player scores.</param>
+        /// <param name="difficulty">Difficulty.</param>
+        /// <param name="gameMode">Game mode.</param>
+        /// <param name="endReason">Why the game ended.</param>
+        /// <param name="maxCombo">Maximum combo.</param>
+        /// <param name="playTime">Play time.</param>
+        /// <param name="songs">The songs.</param>
         public void AddScores(string name,
                               int scores,
                               Difficulty difficulty,
@@ -152,17 +152,17 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 新增一個紀錄。
+        /// Adds a score entry.
         /// </summary>
-        /// <param name="name">玩家名稱。</param>
-        /// <param name="dateTime">遊玩時間。</param>
-        /// <param name="scores">玩家分數。</param>
-        /// <param name="difficulty">遊戲難度。</param>
-        /// <param name="gameMode">遊戲模式。</param>
-        /// <param name="endReason">結束原因。</param>
-        /// <param name="maxCombo">最大 Combo。</param>
-        /// <param name="playTime">遊玩時間。</param>
-        /// <param name="songs">曲目清單。</param>
+        /// <param name="name">Player name.</param>
+        /// <param name="dateTime">Date played.</param>
+        /// <param name="scores">Player scores.</param>
+        /// <param name="difficulty">Difficulty.</param>
+        /// <param name="gameMode">Game mode.</param>
+        /// <param name="endReason">Why the game ended.</param>
+        /// <param name="maxCombo">Maximum combo.</param>
+        /// <param name="playTime">Play time.</param>
+        /// <param name="songs">The songs.</param>
         public void AddScores(string name,
                               DateTime dateTime,
                               int scores,
@@ -195,12 +195,12 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 依照指定的玩家分數、遊戲難度與遊戲模式取得該分數所對應的名次。
+        /// Gets the rank of the given scores for the difficulty and game mode.
         /// </summary>
-        /// <param name="scores">玩家分數。</param>
-        /// <param name="difficulty">遊戲難度。</param>
-        /// <param name="gameMode">遊戲模式。</param>
-        /// <returns>玩家名次。</returns>
+        /// <param name="scores">Player scores.</param>
+        /// <param name="difficulty">Difficulty.</param>
+        /// <param name="gameMode">Game mode.</param>
+        /// <returns>The rank.</returns>
         public int Rank(int scores, Difficulty difficulty, byte gameMode)
         {
             int rank = 0;

@@ -6,68 +6,68 @@ namespace DJ_Trash_Beater
     using WELREVEL.Graphics;
 
     /// <summary>
-    /// 提供一個可以顯示雲霧的工具。
+    /// Draws the fog.
     /// </summary>
     internal class Smoke
     {
         public const float Scale = 1f;
 
         /// <summary>
-        /// 第一張霧。
+        /// First fog.
         /// </summary>
         public Texture2D T1;
 
         /// <summary>
-        /// 第二張霧。
+        /// Second fog.
         /// </summary>
         public Texture2D T2;
 
         /// <summary>
-        /// 要繪製的座標。
+        /// Position to draw at.
         /// </summary>
         public Vector2 Position;
 
         /// <summary>
-        /// 第一張霧的位置。
+        /// Position of the first fog.
         /// </summary>
         public float T1X;
 
         /// <summary>
-        /// 第二張霧的位置。
+        /// Position of the second fog.
         /// </summary>
         public float T2X;
 
         /// <summary>
-        /// 第一張霧的顏色。
+        /// Color of the first fog.
         /// </summary>
         public Color T1C = new Color(255, 255, 255, 200);
 
         /// <summary>
-        /// 第二張霧的顏色。
+        /// Color of the second fog.
         /// </summary>
         public Color T2C = new Color(255, 255, 255, 127);
 
         /// <summary>
-        /// 第一張霧的移動速度。
+        /// Speed of the first fog.
         /// </summary>
         public float Speed1 = 20;
 
         /// <summary>
-        /// 第二張霧的移動速度。
+        /// Speed of the second fog.
         /// </summary>
         public float Speed2 = -30;
 
         /// <summary>
-        /// 長度差距。
+        /// Overlap of the two copies of each fog.
         /// </summary>
         public float Space = 200;
 
         /// <summary>
-        /// 建構一個顯示雲霧的工具。
+        /// Creates the fog.
         /// </summary>
-        /// <param name="t1">第一張霧。</param>
-        /// <param name="t2">第二張霧。</param>
-        /// <param name="position">要繪製的座標。</param>
+        /// <param name="t1">First fog.</param>
+        /// <param name="t2">Second fog.</param>
+        /// <param name="position">Position to draw at.</param>
         public Smoke(Texture2D t1, Texture2D t2, Vector2 position)
         {
             this.T1 = t1;
@@ -76,9 +76,9 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 更新資料。
+        /// Updates.
         /// </summary>
-        /// <param name="world">遊戲世界。</param>
+        /// <param name="world">The game world.</param>
         public void Update(World world)
         {
             this.T1X += world.FrameTime * this.Speed1;
@@ -105,9 +105,9 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 繪製雲霧。
+        /// Draws the fog.
         /// </summary>
-        /// <param name="camera">要繪製的攝影機。</param>
+        /// <param name="camera">The camera to draw with.</param>
         public void Draw(Camera camera)
         {
             camera.Draw(this.T1, this.Position + new Vector2(this.T1X + this.Space, 0), WELREVEL.Align.BottomRight, this.T1C, 0f, 1f);

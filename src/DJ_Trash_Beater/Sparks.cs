@@ -27,51 +27,51 @@ namespace DJ_Trash_Beater
     }
 
     /// <summary>
-    /// 提供一個可以繪製小星星的工具。
+    /// Draws the sparks.
     /// </summary>
     internal class Sparks
     {
         /// <summary>
-        /// 繪圖比例。
+        /// Drawing scale.
         /// </summary>
         public const float Scale = 0.5f;
         private const byte ShowSpeed = 2;
 
         /// <summary>
-        /// 小星星材質。
+        /// Spark image.
         /// </summary>
         public Image iSpark;
 
         /// <summary>
-        /// 判斷是否顯示。
+        /// Whether they are shown.
         /// </summary>
         public bool Show;
 
         /// <summary>
-        /// 小星星清單。
+        /// The sparks.
         /// </summary>
         public System.Collections.Generic.List<Spark> SparkList = new System.Collections.Generic.List<Spark>();
 
         /// <summary>
-        /// 隨機類別。
+        /// Random generator.
         /// </summary>
         public System.Random Rand = new System.Random();
 
         /// <summary>
-        /// 整體顏色。
+        /// Overall color.
         /// </summary>
         public Color OverAllColor = Color.White;
 
         /// <summary>
-        /// 小星星出現的機率。
+        /// Chance of a spark appearing each frame.
         /// </summary>
         public float Interval = 0.005f;
 
         /// <summary>
-        /// 建構一個顯示小星星的工具。
+        /// Creates the sparks.
         /// </summary>
-        /// <param name="interval">小星星出現的機率。</param>
-        /// <param name="image">小星星。</param>
+        /// <param name="interval">Chance of a spark appearing each frame.</param>
+        /// <param name="image">Spark image.</param>
         public Sparks(float interval, Image image)
         {
             this.iSpark = image;
@@ -79,7 +79,7 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 重設。
+        /// Resets.
         /// </summary>
         public void Reset()
         {
@@ -87,10 +87,10 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 更新資料。
+        /// Updates.
         /// </summary>
-        /// <param name="world">遊戲世界。</param>
-        /// <param name="camera">要繪製的攝影機。</param>
+        /// <param name="world">The game world.</param>
+        /// <param name="camera">The camera to draw with.</param>
         public void Update(World world, Camera camera)
         {
             if (this.Rand.NextDouble() < this.Interval)
@@ -122,9 +122,9 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 繪製小星星。
+        /// Draws the sparks.
         /// </summary>
-        /// <param name="camera">要繪製的攝影機。</param>
+        /// <param name="camera">The camera to draw with.</param>
         public void Draw(Camera camera)
         {
             foreach (var spark in this.SparkList)

@@ -6,58 +6,58 @@ namespace DJ_Trash_Beater
     using WELREVEL.Graphics;
 
     /// <summary>
-    /// 提供一個使用 4 個物件疊加的太陽，並可以更改顏色。
+    /// A sun of 4 layered images whose color can change.
     /// </summary>
     internal class Sun
     {
         private const int LayerCount = 4;
 
         /// <summary>
-        /// 繪圖比例。
+        /// Drawing scale.
         /// </summary>
         public const float Scale = 0.5f;
 
         /// <summary>
-        /// 座標。
+        /// Position.
         /// </summary>
         private Vector2 Position;
 
         /// <summary>
-        /// 目前應該呈現的顏色
+        /// Color shown now
         /// </summary>
         private Color Color = new Color(255, 255, 255);
 
         /// <summary>
-        /// 各個顏色主題的設定。
+        /// Color of each theme.
         /// </summary>
         public Dictionary<Genre, Color> ColorThemes = new Dictionary<Genre, Color>();
 
         /// <summary>
-        /// 目前正在使用的主題。
+        /// The theme in use now.
         /// </summary>
         public Genre CurrentTheme = Genre.None;
 
         private ColorAnimation Layer2ColorAnimation;
 
         /// <summary>
-        /// 各個物件疊加層。
+        /// The layers.
         /// </summary>
         private Image[] layers = new Image[LayerCount];
 
         /// <summary>
-        /// 每一個物件疊加層的公轉速度。
+        /// Rotation of each layer.
         /// </summary>
         private float[] layerR = new float[LayerCount];
 
         /// <summary>
-        /// 每一個物件疊加層的自轉速度。
+        /// Spin speed of each layer.
         /// </summary>
         private float[] layerS = new float[LayerCount];
 
         /// <summary>
-        /// 建構一個會更改顏色的太陽。
+        /// Creates a sun that changes color.
         /// </summary>
-        /// <param name="position">座標。</param>
+        /// <param name="position">Position.</param>
         public Sun(Vector2 position)
         {
             this.Position = position;
@@ -87,16 +87,16 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 切換主題。
+        /// Changes the theme.
         /// </summary>
-        /// <param name="genre">指定的主題。</param>
+        /// <param name="genre">The theme.</param>
         public void ChangeTheme(Genre genre)
         {
             this.CurrentTheme = genre;
         }
 
         /// <summary>
-        /// 重設。
+        /// Resets.
         /// </summary>
         public void Reset()
         {
@@ -108,9 +108,9 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 更新資料。
+        /// Updates.
         /// </summary>
-        /// <param name="world">遊戲世界。</param>
+        /// <param name="world">The game world.</param>
         public void Update(World world)
         {
             this.Color = Color.Lerp(this.Color, this.ColorThemes[this.CurrentTheme], 0.01f);
@@ -127,9 +127,9 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 繪製太陽。
+        /// Draws the sun.
         /// </summary>
-        /// <param name="camera">要繪製的攝影機。</param>
+        /// <param name="camera">The camera to draw with.</param>
         public void Draw(Camera camera)
         {
             for (int i = LayerCount - 1; i >= 0; i--)

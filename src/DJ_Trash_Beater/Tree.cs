@@ -7,7 +7,7 @@ namespace DJ_Trash_Beater
     using WELREVEL.Graphics;
 
     /// <summary>
-    /// 提供一個顯示樹的工具。
+    /// Draws a tree with its lights.
     /// </summary>
     internal class Tree
     {
@@ -15,50 +15,50 @@ namespace DJ_Trash_Beater
         public const int LightCount = 5;
 
         /// <summary>
-        /// 樹材質。
+        /// Tree texture.
         /// </summary>
         public Texture2D tree;
 
         /// <summary>
-        /// 座標。
+        /// Position.
         /// </summary>
         public Vector2 Position;
 
         /// <summary>
-        /// 移動座標。
+        /// Offset that moves with the player.
         /// </summary>
         public Vector2 Position2;
 
         /// <summary>
-        /// 背景比率。
+        /// Parallax ratio.
         /// </summary>
         public Vector2 Z;
 
         /// <summary>
-        /// 各燈泡。
+        /// The lights.
         /// </summary>
         public Image[] Lights = new Image[LightCount];
 
         /// <summary>
-        /// 燈泡與樹座標的相對位置。
+        /// Positions of the lights relative to the tree.
         /// </summary>
         public Vector2[] LightPositions = new Vector2[LightCount];
 
         /// <summary>
-        /// 各個顏色主題的設定。
+        /// Color of each theme.
         /// </summary>
         public Dictionary<Genre, Color> ColorThemes = new Dictionary<Genre, Color>();
 
         /// <summary>
-        /// 目前正在使用的主題。
+        /// The theme in use now.
         /// </summary>
         public Genre CurrentTheme = Genre.None;
 
         /// <summary>
-        /// 建構一個顯示樹的工具。
+        /// Creates a tree.
         /// </summary>
-        /// <param name="tTree">樹材質。</param>
-        /// <param name="position">座標。</param>
+        /// <param name="tTree">Tree texture.</param>
+        /// <param name="position">Position.</param>
         public Tree(Texture2D tTree, Vector2 position)
         {
             this.Position = position;
@@ -70,7 +70,7 @@ namespace DJ_Trash_Beater
             this.LightPositions[4] = new Vector2(0, 70f);
             this.Z = new Vector2(-0.05f, 0);
 
-            // 存放各個主題的顏色。
+            // The color of each theme.
             this.ColorThemes.Add(Genre.None, new Color(255, 255, 255));
             this.ColorThemes.Add(Genre.Techno, new Color(85, 40, 155));
             this.ColorThemes.Add(Genre.Classical, new Color(165, 230, 90));
@@ -82,16 +82,16 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 切換主題。
+        /// Changes the theme.
         /// </summary>
-        /// <param name="genre">指定的主題。</param>
+        /// <param name="genre">The theme.</param>
         public void ChangeTheme(Genre genre)
         {
             this.CurrentTheme = genre;
         }
 
         /// <summary>
-        /// 重設。
+        /// Resets.
         /// </summary>
         public void Reset()
         {
@@ -103,11 +103,11 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 更新資料。
+        /// Updates.
         /// </summary>
-        /// <param name="world">遊戲世界。</param>
-        /// <param name="v1">起始座標。</param>
-        /// <param name="v2">目標座標。</param>
+        /// <param name="world">The game world.</param>
+        /// <param name="v1">Start position.</param>
+        /// <param name="v2">Target position.</param>
         public void Update(World world, Vector2 v1, Vector2 v2)
         {
             this.Position2 = (v2 - v1) * this.Z;
@@ -119,9 +119,9 @@ namespace DJ_Trash_Beater
         }
 
         /// <summary>
-        /// 繪製樹。
+        /// Draws the tree.
         /// </summary>
-        /// <param name="camera">要繪製的攝影機。</param>
+        /// <param name="camera">The camera to draw with.</param>
         public void Draw(Camera camera)
         {
             camera.Draw(this.tree, this.Position + this.Position2, Align.Center, Color.White, 0f, Scale);

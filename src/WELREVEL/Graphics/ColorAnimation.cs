@@ -3,55 +3,55 @@ namespace WELREVEL.Graphics
     using System;
 
     /// <summary>
-    /// 一種顏色動畫，主要用於組合物件之間的顏色。
+    /// A color animation, mainly for the colors of layered images.
     /// </summary>
     internal class ColorAnimation
     {
         /// <summary>
-        /// 主顏色。
+        /// Main color.
         /// </summary>
         public Microsoft.Xna.Framework.Color Color;
 
         /// <summary>
-        /// 主顏色改變量。
+        /// How much the main color changes.
         /// </summary>
         public Microsoft.Xna.Framework.Vector4 Change;
 
         /// <summary>
-        /// 主顏色改變速度。
+        /// Speed of the main color's change.
         /// </summary>
         public Microsoft.Xna.Framework.Vector4 Speed;
 
         private Microsoft.Xna.Framework.Vector4 Angle;
 
         /// <summary>
-        /// 閃動顏色。
+        /// Blink color.
         /// </summary>
         public Microsoft.Xna.Framework.Color BlinkColor;
 
         /// <summary>
-        /// 閃動顏色改變速度。
+        /// Speed of the blink color's change.
         /// </summary>
         public Microsoft.Xna.Framework.Vector4 BlinkSpeed;
 
         /// <summary>
-        /// 主顏色作用值。
+        /// Threshold of the main color.
         /// </summary>
         public float ColorArea;
 
         /// <summary>
-        /// 閃動顏色作用值。
+        /// Threshold of the blink color.
         /// </summary>
         public float BlinkArea;
 
         private Microsoft.Xna.Framework.Vector4 BlinkAngle;
 
         /// <summary>
-        /// 建構可以改變顏色的顏色動畫。
+        /// Creates a color animation that changes color.
         /// </summary>
-        /// <param name="color">主顏色。</param>
-        /// <param name="change">主顏色改變量。</param>
-        /// <param name="speed">主顏色改變速度。</param>
+        /// <param name="color">Main color.</param>
+        /// <param name="change">How much the main color changes.</param>
+        /// <param name="speed">Speed of the main color's change.</param>
         public ColorAnimation(Microsoft.Xna.Framework.Color color,
                               Microsoft.Xna.Framework.Vector4 change,
                               Microsoft.Xna.Framework.Vector4 speed)
@@ -63,15 +63,15 @@ namespace WELREVEL.Graphics
         }
 
         /// <summary>
-        /// 建構可以又改變又閃動的顏色動畫。
+        /// Creates a color animation that changes and blinks.
         /// </summary>
-        /// <param name="color">主顏色。</param>
-        /// <param name="change">主顏色改變量。</param>
-        /// <param name="speed">主顏色改變速度。</param>
-        /// <param name="blinkcolor">閃動顏色。</param>
-        /// <param name="blinkspeed">閃動顏色改變速度。</param>
-        /// <param name="colorarea">主顏色作用值。</param>
-        /// <param name="blinkarea">閃動顏色作用值。</param>
+        /// <param name="color">Main color.</param>
+        /// <param name="change">How much the main color changes.</param>
+        /// <param name="speed">Speed of the main color's change.</param>
+        /// <param name="blinkcolor">Blink color.</param>
+        /// <param name="blinkspeed">Speed of the blink color's change.</param>
+        /// <param name="colorarea">Threshold of the main color.</param>
+        /// <param name="blinkarea">Threshold of the blink color.</param>
         public ColorAnimation(Microsoft.Xna.Framework.Color color,
                               Microsoft.Xna.Framework.Vector4 change,
                               Microsoft.Xna.Framework.Vector4 speed,
@@ -90,9 +90,9 @@ namespace WELREVEL.Graphics
         }
 
         /// <summary>
-        /// 依據時間更新顏色。
+        /// Updates the color over time.
         /// </summary>
-        /// <param name="time">時間。</param>
+        /// <param name="time">Time.</param>
         public void Update(float time)
         {
             this.Angle += this.Speed * time;
@@ -100,9 +100,9 @@ namespace WELREVEL.Graphics
         }
 
         /// <summary>
-        /// 取得顏色。
+        /// Gets the color.
         /// </summary>
-        /// <returns>顏色。</returns>
+        /// <returns>The color.</returns>
         public Microsoft.Xna.Framework.Color GetColor()
         {
             return new Microsoft.Xna.Framework.Color(

@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace WELREVEL.Graphics
 {
     /// <summary>
-    /// Class donde tenemos todo lo que corresponda a posición o dimensiones de la pantalla
+    /// The screen: its position and size, and drawing on it.
     /// </summary>
     class Screen
     {
@@ -92,7 +92,7 @@ namespace WELREVEL.Graphics
         }
         #endregion
         /// <summary>
-        /// Inicialización de la clase Screen
+        /// Creates the screen.
         /// </summary>
         public Screen(SpriteBatch sB)
         {
@@ -106,7 +106,7 @@ namespace WELREVEL.Graphics
             Viewport.Height = SB.GraphicsDevice.Viewport.Height;
         }
         /// <summary>
-        /// Analisa el enum Align, para efectos de alineación
+        /// The point of the screen for the given alignment.
         /// </summary>
         public Vector2 AlignPosition(Align align)
         {
@@ -134,7 +134,7 @@ namespace WELREVEL.Graphics
             return Vector2.Zero;
         }
         /// <summary>
-        /// Inicializa la pantalla con parámetros
+        /// Sets up the screen with the given size.
         /// </summary>
         public static void InitScreen(GraphicsDeviceManager gDM, int screenWidth, int screenHeight, bool fullscreen)
         {
@@ -144,24 +144,24 @@ namespace WELREVEL.Graphics
             gDM.ApplyChanges();
         }
         /// <summary>
-        /// Método estático que cambia el estado de Fullscreen de la aplicación
+        /// Turns full screen on or off.
         /// </summary>
         /// <param name="gDM">GraphicsDeviceManager</param>
-        /// <param name="fullscreen">Designación del estado que se quiere</param>
+        /// <param name="fullscreen">Whether full screen is wanted.</param>
         public static void FullScreen(GraphicsDeviceManager gDM, bool fullscreen)
         {
             gDM.IsFullScreen = fullscreen;
             gDM.ApplyChanges();
         }
         /// <summary>
-        /// Inicializa el spritebatch
+        /// Begins the sprite batch.
         /// </summary>
         public virtual void Begin()
         {
             SB.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
         }
         /// <summary>
-        /// Cierra el spritebatch
+        /// Ends the sprite batch.
         /// </summary>
         public void End()
         {
