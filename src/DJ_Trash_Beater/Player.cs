@@ -33,7 +33,7 @@ namespace DJ_Trash_Beater
 		public const int iXLimit = 380;
 		private const int iWidth = 150;
 		private const int iLegs = 45;
-		private const float DefaulSpeed = 60;
+		private const float DefaultSpeed = 60;
 		private const int DefaultSanity = 5;
 		private const float ComboTime = 3;
 
@@ -92,7 +92,7 @@ namespace DJ_Trash_Beater
 
 		public bool TheHandActivation = false;
 
-		public float Speed = DefaulSpeed;
+		public float Speed = DefaultSpeed;
 
 		/// <summary>
 		/// Player position
@@ -465,7 +465,7 @@ namespace DJ_Trash_Beater
 			BangEmitter2.AddParticle(new Particle(new TextImage("x0", font, Vector2.Zero, Color.White), new Vector2(0, 20), 1.3F));
 			BangEmitter2.Particle.TextImage.UseShadow = true;
 			BangEmitter2.Particle.TextImage.ShadowDistance = new Vector2(2, -2);
-			SmokeParticleE = new ParticleEmitter(backParticleControl, new Image(TM.Load("World/smoke2.png"), 4, 0), 0.01F, new Vector2(0, 10), 8, 0, fFriction, 20);
+			SmokeParticleE = new ParticleEmitter(backParticleControl, new Image(TM.Load("World/smoke2.png"), 4, 0), 0.01F, new Vector2(0, 10), 8, 0, 0.8F, 20);
 			SmokeParticleE.Particle.UseAlphaFade = true;
 			SmokeParticleE.Particle.StartAlphaFade = 4;
 			SmokeParticleE.Particle.AlphaFadeSpeed = 2;
@@ -614,7 +614,7 @@ namespace DJ_Trash_Beater
 			fHitting = 0;
 			HitSecondary = false;
 
-			Speed = DefaulSpeed;
+			Speed = DefaultSpeed;
 			MaxSanity = DefaultSanity;
 			Sanity = MaxSanity;
 			MaxCombo = 0;
@@ -1218,7 +1218,7 @@ namespace DJ_Trash_Beater
 			if (Direction == 1)
 			{
 				#region Animation
-				iHitHand.Draw(sB, Position + new Vector2(TargetCenterX, TargetCenterY), Color.White, HitHandRotation, Scale);
+				iHitHand.Draw(sB, Position + new Vector2(HitHandX, HitHandY), Color.White, HitHandRotation, Scale);
 				iStrut.Draw(sB, Position + new Vector2(StrutX, StrutY), Color.White, 0, Scale);
 				iMain.Draw(sB, Position + new Vector2(MainX, MainY), Color.White, 0, Scale);
 
@@ -1240,7 +1240,7 @@ namespace DJ_Trash_Beater
 				}
 				#endregion
 
-				iControlHand.Draw(sB, Position + new Vector2(TargetCenterX, TargetCenterY), Color.White, ControlHandRotation, Scale);
+				iControlHand.Draw(sB, Position + new Vector2(ControlHandX, ControlHandY), Color.White, ControlHandRotation, Scale);
 				iBigWheel.Draw(sB, Position + new Vector2(BigWheelX, BigWheelY), Color.White, BigWheelRotation, Scale);
 				iSmallWheel.Draw(sB, Position + new Vector2(SmallWheelX, SmallWheelY), Color.White, SmallWheelRotation, Scale);
 				#endregion
@@ -1248,7 +1248,7 @@ namespace DJ_Trash_Beater
 			else
 			{
 				#region Animation
-				iHitHand.Draw(sB, Position + new Vector2(-TargetCenterX, TargetCenterY), Color.White, HitHandRotation, Scale, SpriteEffects.FlipHorizontally);
+				iHitHand.Draw(sB, Position + new Vector2(-HitHandX, HitHandY), Color.White, HitHandRotation, Scale, SpriteEffects.FlipHorizontally);
 				iStrut.Draw(sB, Position + new Vector2(-StrutX, StrutY), Color.White, 0, Scale, SpriteEffects.FlipHorizontally);
 				iMain.Draw(sB, Position + new Vector2(-MainX, MainY), Color.White, 0, Scale, SpriteEffects.FlipHorizontally);
 
@@ -1270,7 +1270,7 @@ namespace DJ_Trash_Beater
 				}
 				#endregion
 
-				iControlHand.Draw(sB, Position + new Vector2(-TargetCenterX, TargetCenterY), Color.White, ControlHandRotation, Scale, SpriteEffects.FlipHorizontally);
+				iControlHand.Draw(sB, Position + new Vector2(-ControlHandX, ControlHandY), Color.White, ControlHandRotation, Scale, SpriteEffects.FlipHorizontally);
 				iBigWheel.Draw(sB, Position + new Vector2(-BigWheelX, BigWheelY), Color.White, BigWheelRotation, Scale, SpriteEffects.FlipHorizontally);
 				iSmallWheel.Draw(sB, Position + new Vector2(-SmallWheelX, SmallWheelY), Color.White, SmallWheelRotation, Scale, SpriteEffects.FlipHorizontally);
 				#endregion

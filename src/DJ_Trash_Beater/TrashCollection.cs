@@ -39,7 +39,7 @@ namespace DJ_Trash_Beater
             Image image;
             SoundEffect metalSound = WELREVEL.SoundManager.Load("Plastic");
             SoundEffect glassSound = WELREVEL.SoundManager.Load("Glass_bowl");
-            SoundEffect banana = WELREVEL.SoundManager.Load("Very_big_teabag");
+            SoundEffect bioSound = WELREVEL.SoundManager.Load("Very_big_teabag");
 
             image = new Image(TM.Load("Recycle/Trashes/tincan.png"));
             image.AddAnimation("Whole", 1, 2, 0, 0);
@@ -79,7 +79,7 @@ namespace DJ_Trash_Beater
             image.CurrentAnimationName = "Whole";
             trash = new Trash("Teabag", TrashType.Bio, image, glow, 11.5f, false);
             trash.Scale = 1.0f;
-            trash.HitSound = banana;
+            trash.HitSound = bioSound;
 
             glow = glow.Clone();
 
@@ -121,7 +121,7 @@ namespace DJ_Trash_Beater
             image.CurrentAnimationName = "Whole";
             trash = new Trash("MeatBone", TrashType.Bio, image, glow, 23.0f, false);
             trash.Scale = 1.0f;
-            trash.HitSound = banana;
+            trash.HitSound = bioSound;
 
             glow = glow.Clone();
 
@@ -132,7 +132,7 @@ namespace DJ_Trash_Beater
             image.CurrentAnimationName = "Whole";
             trash = new Trash("Banana", TrashType.Bio, image, glow, 23.0f, false);
             trash.Scale = 1.0f;
-            trash.HitSound = banana;
+            trash.HitSound = bioSound;
 
             glow = glow.Clone();
 
