@@ -166,8 +166,9 @@ namespace DJ_Trash_Beater
 
 		/// <summary>
 		/// 0 => Following cursor
-		/// 1 => Prog keyboards
-		/// 2 => Analog keyboards
+		/// 1 => Aiming with the keyboard
+		/// 2 => Choosing the destination with the keyboard
+		/// 3 => Choosing the destination with the numpad
 		/// </summary>
 		public byte ControlType = 0;
 
