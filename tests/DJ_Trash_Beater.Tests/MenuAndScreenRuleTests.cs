@@ -43,6 +43,12 @@ namespace DJ_Trash_Beater.Tests
                 Assert.Equal("Techno", library[library.Count - 1][2]);
                 WithShift(Keys.Up);
                 Assert.Equal("Techno", library[0][2]);
+
+                WithShift(Keys.Tab);
+                Assert.False(library.Selected);
+                WithShift(Keys.Left);
+                Assert.Equal(2, library.OrderColumn);
+                Assert.False(library.OrderMode);
             });
         }
 

@@ -292,6 +292,8 @@ namespace WELREVEL.Input
                         }
                     }
                 }
+                else
+                    OrderMode = false;
 
 
                 if (OrderMode)
