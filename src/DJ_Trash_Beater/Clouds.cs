@@ -86,7 +86,7 @@ namespace DJ_Trash_Beater
             }
 
             var removeCount = 0;
-            for (int i = 0; i < this.CloudList.Count; i++)
+            for (int i = 0; i - removeCount < this.CloudList.Count; i++)
             {
                 var cloud = this.CloudList[i - removeCount];
                 if (this.Show)

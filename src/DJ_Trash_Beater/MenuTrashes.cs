@@ -56,7 +56,7 @@ namespace DJ_Trash_Beater {
             }
 
             int removed = 0;
-            for (int i = 0; i < MenuTrashList.Count; i++) {
+            for (int i = 0; i - removed < MenuTrashList.Count; i++) {
                 MenuTrashList[i - removed].Update();
                 if (MenuTrashList[i - removed].Position.Y > screen.Height + 50) {
                     MenuTrashList.Remove(MenuTrashList[i - removed]);

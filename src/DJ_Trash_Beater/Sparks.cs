@@ -99,7 +99,7 @@ namespace DJ_Trash_Beater
             }
 
             var removeCount = 0;
-            for (int i = 0; i < this.SparkList.Count; i++)
+            for (int i = 0; i - removeCount < this.SparkList.Count; i++)
             {
                 var spark = this.SparkList[i - removeCount];
                 spark.Update(world);

@@ -204,6 +204,40 @@ namespace DJ_Trash_Beater.Tests
         }
 
         [Fact]
+        public void WhatLeavesTheScreenGoesAndWhatFollowsItStillMovesThatFrame()
+        {
+            GameDriver.Play(game =>
+            {
+                World world = game.Get<World>("World");
+                Camera camera = game.Get<Camera>("Camera");
+                Clouds clouds = game.Get<Clouds>("CloudsControl");
+                clouds.CloudList.Clear();
+                clouds.CloudList.Add(new Cloud(new Vector2(-5000, 0), Vector2.One, Color.White, -15));
+                Cloud cloud = new Cloud(Vector2.Zero, Vector2.One, Color.White, -15);
+                clouds.CloudList.Add(cloud);
+                clouds.Update(world, camera);
+                Assert.DoesNotContain(clouds.CloudList, c => c.Position.X == -5000);
+                Assert.True(cloud.Position.X < 0);
+
+                Sparks sparks = game.Get<Sparks>("SparksControl1");
+                sparks.SparkList.Clear();
+                sparks.SparkList.Add(new Spark(sparks.iSpark, new Vector2(-5000, 0), -15, 0));
+                Spark spark = new Spark(sparks.iSpark, Vector2.Zero, -15, 0);
+                sparks.SparkList.Add(spark);
+                sparks.Update(world, camera);
+                Assert.True(spark.Position.X < 0);
+
+                var menuTrashes = (System.Collections.Generic.List<MenuTrash>)typeof(MenuTrashes).GetField("MenuTrashList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                menuTrashes.Clear();
+                menuTrashes.Add(new MenuTrash(0, new Vector2(0, 5000), 1, 1, 0));
+                MenuTrash menuTrash = new MenuTrash(0, Vector2.Zero, 1, 1, 0);
+                menuTrashes.Add(menuTrash);
+                MenuTrashes.Update(world, game.Get<Screen>("Screen"));
+                Assert.Equal(1, menuTrash.Position.Y);
+            });
+        }
+
+        [Fact]
         public void ANegativeFrameCountPlaysTheStripBackwardsInsideTheTexture()
         {
             GameDriver.Play(game =>
