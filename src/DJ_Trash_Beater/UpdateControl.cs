@@ -488,8 +488,8 @@ namespace DJ_Trash_Beater
                         screen.Draw(Logo32, Position + new Vector2(-Dis, Dis), Align.Center, Color.White, 0, Scale);
                         if (IsTaken(4))
                         {
-                            screen.Draw(TakenBack, Position + new Vector2(Dis - 5, -Dis + 5), Align.Center, Color.White, 0, Scale);
-                            screen.Draw(TakenText, Position + new Vector2(Dis - 5, -Dis + 5), Align.Center, Color.White, 0, Scale);
+                            screen.Draw(TakenBack, Position + new Vector2(Dis - 5, Dis - 5), Align.Center, Color.White, MathHelper.PiOver2, Scale);
+                            screen.Draw(TakenText, Position + new Vector2(Dis - 5, Dis - 5), Align.Center, Color.White, 0, Scale);
                         }
                         else
                         {
