@@ -238,7 +238,7 @@ namespace DJ_Trash_Beater.Tests
         }
 
         [Fact]
-        public void ANegativeFrameCountPlaysTheStripBackwardsInsideTheTexture()
+        public void ANegativeFrameCountPlaysTheStripBackwardsInsideTheTextureOfTheLastAnimation()
         {
             GameDriver.Play(game =>
             {
@@ -246,6 +246,11 @@ namespace DJ_Trash_Beater.Tests
                 Image image = new Image(strip);
                 image.AddAnimation("Back", strip, -4, 1, 0, 0.1f);
                 Assert.Equal(new[] { 30, 20, 10, 0 }, image["Back"].FrameList.ConvertAll(frame => frame.Rectangle.X));
+
+                image.AddAnimation("Tall", new Texture2D(game.Game.GraphicsDevice, 40, 20), 1, 0);
+                image.CurrentAnimationName = "Back";
+                image.AddAnimation("TallStrip", 4, 0.1f, null);
+                Assert.Equal(new Rectangle(10, 0, 10, 20), image["TallStrip"].FrameList[1].Rectangle);
             });
         }
 

@@ -80,6 +80,7 @@ namespace WELREVEL.Graphics
             Origin = image.Origin;
             Speed = image.Speed;
             Play = image.Play;
+            FlipAll = image.FlipAll;
             OffsetScale = image.OffsetScale;
             OffsetPosition = image.OffsetPosition;
             OffsetRotation = image.OffsetRotation;
@@ -207,7 +208,7 @@ namespace WELREVEL.Graphics
             Texture2D texture = Animations[AnimationKeys[Animations.Count - 1]].CurrentFrame.Texture;
 
             int w = texture.Width / Math.Abs(frames);
-            int h = Texture.Height;
+            int h = texture.Height;
             Animation anim = new Animation(texture, frames, 1, 0, 0, w, h, frametime, nextanimation, name);
             if (frames < 0) anim.Reverse();
 

@@ -91,7 +91,7 @@ namespace WELREVEL.Graphics
         /// <param name="depht">The depht of the image</param>
         public void Draw(Screen screen, Vector2 position, Color color, float rotation, float scale, SpriteEffects effect, float depht)
         {
-            foreach (var item in Images) item.Draw(screen, Position + position, Func.MixColors(Color, color), Rotation + rotation, Scale * scale, effect, 0);
+            foreach (var item in Images) item.Draw(screen, Position + position, Func.MixColors(Color, color), Rotation + rotation, Scale * scale, effect, depht);
         }
     }
 }
