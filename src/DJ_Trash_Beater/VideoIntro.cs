@@ -63,7 +63,7 @@ namespace DJ_Trash_Beater
                 {
                     Next();
                 }
-                if (!Skipping)
+                else if (!Skipping)
                 {
                     if (skipping)
                     {

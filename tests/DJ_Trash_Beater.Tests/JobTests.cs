@@ -36,6 +36,11 @@ namespace DJ_Trash_Beater.Tests
                 game.Press(Keys.X);
                 Assert.Equal(1, IntroPlayer.CurrentIntro);
                 Assert.Equal(0, game.Menu);
+                IntroPlayer.PlayFirst();
+                IntroPlayer.VideoPlayer.Stop();
+                game.Press(Keys.X);
+                Assert.Equal(1, IntroPlayer.CurrentIntro);
+                Assert.Equal(0, game.Menu);
                 game.Press(Keys.X);
                 Assert.Equal(GameDriver.MAINMENU, game.Menu);
                 game.Press(Keys.F12);
