@@ -64,18 +64,18 @@ namespace DJ_Trash_Beater {
 
         public bool GetSettingBool(string name, bool defaultValue) {
             bool b;
-            if (!bool.TryParse(GetSettingString(name, defaultValue.ToString(), true), out b)) b = false;
+            if (!bool.TryParse(GetSettingString(name, defaultValue.ToString(), true), out b)) b = defaultValue;
             return b;
         }
 
         public float GetSettingFloat(string name, float defaultValue) {
             float f;
-            if (!float.TryParse(GetSettingString(name, defaultValue.ToString(), true), out f)) f = 0;
+            if (!float.TryParse(GetSettingString(name, defaultValue.ToString(), true), out f)) f = defaultValue;
             return f;
         }
         public int GetSettingInt(string name, int defaultValue) {
             int i;
-            if (!int.TryParse(GetSettingString(name, defaultValue.ToString(), true), out i)) i = 0;
+            if (!int.TryParse(GetSettingString(name, defaultValue.ToString(), true), out i)) i = defaultValue;
             return i;
         }
 

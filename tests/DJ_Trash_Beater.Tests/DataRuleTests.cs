@@ -73,15 +73,16 @@ namespace DJ_Trash_Beater.Tests
         }
 
         [Fact]
-        public void SettingsSkipCommentsIgnoreCaseAndReadBadValuesAsFalseOrZero()
+        public void SettingsSkipCommentsIgnoreCaseAndReadBadValuesAsTheirDefaults()
         {
             string file = TempFile();
-            File.WriteAllText(file, "# a comment = true\nAutoPause = TRUE\n\ncontrol = mouse\nfullscreen = yes\n");
+            File.WriteAllText(file, "# a comment = true\nAutoPause = TRUE\n\ncontrol = mouse\nfullscreen = yes\nmusicvolume = loud\n");
             SettingsControl settings = new SettingsControl(file);
             Assert.False(settings.Settings.ContainsKey("# a comment"));
             Assert.True(settings.GetSettingBool("autopause", false));
-            Assert.Equal(0, settings.GetSettingInt("control", 1));
-            Assert.False(settings.GetSettingBool("fullscreen", true));
+            Assert.Equal(1, settings.GetSettingInt("control", 1));
+            Assert.True(settings.GetSettingBool("fullscreen", true));
+            Assert.Equal(0.8f, settings.GetSettingFloat("musicvolume", 0.8f));
         }
 
         private static MusicManager Library(params (string Name, Genre Genre)[] songs)
