@@ -243,12 +243,12 @@ namespace DJ_Trash_Beater {
                     Trash.Rotation = (float)(Rand.NextDouble() * Math.PI * 2);
                     Trash.Velocity = new Vector2(25 - (float)(Rand.NextDouble() * 50), 200);
 
-                    if (Image.CurrentAnimationName == "A") {
-                        Trash.Velocity = WELREVEL.Func.Vector(-WELREVEL.Func.Angle(Trash.Position, player.Position), 300);
-                    }
-
                     if (Image.Flip == SpriteEffects.FlipHorizontally) {
                         Trash.Position = position + WELREVEL.Func.InvertX(Image.CurrentAnimationName == "A" ? ThrowPosition2 : ThrowPosition);
+                    }
+
+                    if (Image.CurrentAnimationName == "A") {
+                        Trash.Velocity = WELREVEL.Func.Vector(-WELREVEL.Func.Angle(Trash.Position, player.Position), 300);
                     }
 
                     TrashCollection.TrashList.Add(Trash);
