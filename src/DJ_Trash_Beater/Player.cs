@@ -1043,7 +1043,8 @@ namespace DJ_Trash_Beater
 				if (Weapon != DJ_Trash_Beater.Weapon.Bat)
 				{
 					ChangeWeapon(DJ_Trash_Beater.Weapon.Bat);
-					ToBatChangeSound.Play(SoundManager.Volume, 0, 0);
+					if (Weapon == DJ_Trash_Beater.Weapon.Bat)
+						ToBatChangeSound.Play(SoundManager.Volume, 0, 0);
 				}
 			}
 			if (Inputs.OnEvent("W_TheHand"))
