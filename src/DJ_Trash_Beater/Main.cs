@@ -2393,6 +2393,7 @@ namespace DJ_Trash_Beater
             UC.Reset();
             BGControl.Reset();
             BuildingBGControl.Reset();
+            FrontBGControl.Reset();
             LeftTree.Reset();
             RightTree.Reset();
             Sun.Reset();

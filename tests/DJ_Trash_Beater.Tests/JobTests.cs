@@ -199,6 +199,7 @@ namespace DJ_Trash_Beater.Tests
                 Assert.Equal(2, game.Get<ScoreControl>("ScoreC").LastRank);
                 game.Press(Keys.Escape);
                 game.Until(() => game.Menu == GameDriver.MAINMENU && !game.Get<bool>("GameStarted"));
+                Assert.Equal("NoneSky", game.Get<BackgroundControl>("FrontBGControl").Next);
             }, scores: "best;1/1/2026 12:00:00;900;1;0;5;3;00:05:00;0\n");
         }
 
