@@ -1101,7 +1101,7 @@ namespace DJ_Trash_Beater
                                 KeepBreak();
                             }
                         }
-                        if ((Func.PointInRectangle(MouseControl.MouseV(), new Rectangle(Screen.Width / 2 - 150, 0, 300, Screen.Height)) && MouseControl.GetState(MouseButton.Mouse1) == State.WasUp) || KeyboardControl.GetState(Keys.N) == State.WasUp)
+                        if ((Func.PointInRectangle(MouseControl.MouseV(), new Rectangle(Screen.Width / 2 - 150, 0, 300, Screen.Height)) && MouseControl.GetState(MouseButton.Mouse1) == State.WasUp) || KeyboardControl.GetState(Keys.N) == State.WasUp || GamePadControl.GetState(Buttons.Back, PlayerIndex.One) == State.WasDown)
                         {
                             CompactorRepairMode = false;
                             UC.Show = true;
