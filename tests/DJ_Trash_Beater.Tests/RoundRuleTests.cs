@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using WELREVEL;
@@ -201,10 +205,12 @@ namespace DJ_Trash_Beater.Tests
                     return trash;
                 }
 
+                player.Position.X = window.Position.X + 100;
                 Trash aimed = Throw(false);
+                Assert.Equal(SpriteEffects.FlipHorizontally, thrower.Image.Flip);
                 Vector2 toPlayer = Vector2.Normalize(player.Position - aimed.Position);
                 Assert.Equal(300, aimed.Velocity.Length(), 1);
-                Assert.True(Vector2.Dot(Vector2.Normalize(aimed.Velocity), toPlayer) > 0.99f);
+                Assert.True(Vector2.Dot(Vector2.Normalize(aimed.Velocity), toPlayer) > 0.9999f);
                 for (int i = 0; i < 600 && window.InUse; i++)
                     window.Update(world, player);
                 Assert.Equal(200, Throw(true).Velocity.Y);
@@ -262,6 +268,17 @@ namespace DJ_Trash_Beater.Tests
                 Assert.Contains(Weapon.TheHand, player.Weapons);
                 Assert.Equal(Weapon.TheHand, player.Weapon);
                 Assert.Equal(50, player.Money);
+
+                game.Until(() => game.Get<float>("BreakTimer") == 0);
+                player.TheHandEnergy = player.TheHandMaxEnergy;
+                player.TheHandActivation = true;
+                game.Press(Keys.D1);
+                Assert.Equal(Weapon.TheHand, player.Weapon);
+                object batSound = typeof(Player).GetField("ToBatChangeSound", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player);
+                FieldInfo effect = typeof(SoundEffectInstance).GetField("_effect", BindingFlags.NonPublic | BindingFlags.Instance);
+                var playing = (List<SoundEffectInstance>)typeof(SoundEffect).Assembly.GetType("Microsoft.Xna.Framework.Audio.SoundEffectInstancePool")
+                    .GetField("_playingInstances", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Assert.DoesNotContain(playing, sound => effect.GetValue(sound) == batSound);
             });
         }
 
